@@ -1,0 +1,3 @@
+namespace XFormDesigner.Framework.Web.UI
+{
+}
