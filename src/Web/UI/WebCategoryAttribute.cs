@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace XFormDesigner.Framework.Web.UI
+namespace XFormDesigner.Framework.Common
 {
     //
     // Summary:
@@ -9,7 +9,7 @@ namespace XFormDesigner.Framework.Web.UI
     //     when displayed in a System.Windows.Forms.PropertyGrid control set to Categorized
     //     mode.
     [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Constructor | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Interface | AttributeTargets.Parameter | AttributeTargets.Delegate | AttributeTargets.ReturnValue, AllowMultiple = false)]
-    internal sealed class WebCategoryAttribute : CategoryAttribute
+    internal sealed class YZWebCategoryAttribute : CategoryAttribute
     {
         //
         // Summary:
@@ -20,7 +20,7 @@ namespace XFormDesigner.Framework.Web.UI
         // Parameters:
         //   category:
         //     A category name, also used to determine the localized category name.
-        internal WebCategoryAttribute(string category) : base(category)
+        internal YZWebCategoryAttribute(string category) : base(category)
         {
         }
 

@@ -46,6 +46,7 @@ namespace XFormDesigner.Framework.Web.UI
         [
         DefaultValue(typeof(XDataSource), ""),
         YZWebCategory("XForm"),
+        Editor(typeof(XDataSourceEditor), typeof(UITypeEditor)),
         ]
         public virtual XDataSource XDataSource
         {

@@ -84,6 +84,7 @@ namespace XFormDesigner.Framework.Web.UI
         [
         DefaultValue(typeof(XDataSource), ""),
         YZWebCategory("XForm"),
+        Editor(typeof(XDataSourceEditor), typeof(UITypeEditor)),
         ]
         public virtual XDataSource XDataSource
         {

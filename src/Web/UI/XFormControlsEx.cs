@@ -689,6 +689,7 @@ namespace XFormDesigner.Framework.Web.UI
         }
 
         [YZWebCategory("XForm"), DefaultValue("")]
+        [Editor(typeof(XChildFormLinkTextEditor), typeof(UITypeEditor))]
         public override string Text
         {
             get

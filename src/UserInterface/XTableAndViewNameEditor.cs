@@ -1,0 +1,92 @@
+using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using BPM;
+using BPM.Client;
+
+namespace XFormDesigner.Framework.UserInterface
+{
+    /// <summary>
+    /// Drop-down editor that lists the tables, then the views, of the control's data source.
+    /// Picking an item closes the list at once.
+    /// </summary>
+    public class XTableAndViewNameEditor : UITypeEditor
+    {
+        /// <summary>
+        /// Holds the editor service only while the drop-down is open.
+        /// </summary>
+        protected IWindowsFormsEditorService _uis = null;
+
+        /// <summary>
+        /// Returns the picked name, or the value passed in when the list is dismissed.
+        /// </summary>
+        public override object EditValue(ITypeDescriptorContext context, IServiceProvider serviceProvider, object value)
+        {
+            // Without the design-time server identity there is nothing to list.
+            IXFormDesignerWebServerIdentity iWebServerIdentity = (IXFormDesignerWebServerIdentity)serviceProvider.GetService(typeof(IXFormDesignerWebServerIdentity));
+            if (iWebServerIdentity == null)
+                return value;
+
+            // The data source comes from the control being edited.
+            ITableNameService tns = context.Instance as ITableNameService;
+            if (tns == null)
+                return value;
+
+            System.Windows.Forms.ListBox lb = new System.Windows.Forms.ListBox();
+            lb.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            // Tables and views share one list.
+            BPMObjectNameCollection tables = DesigntimeCommunication.GetTables(iWebServerIdentity, tns.DataSourceName);
+            BPMObjectNameCollection views = DesigntimeCommunication.GetViews(iWebServerIdentity, tns.DataSourceName);
+            foreach (string table in tables)
+            {
+                lb.Items.Add(table);
+            }
+            foreach (string view in views)
+            {
+                lb.Items.Add(view);
+            }
+
+            // The list shows at most 10 rows and scrolls beyond that.
+            int c = lb.Items.Count;
+            if (c > 10)
+            {
+                c = 10;
+            }
+            // Preselects the current name before the handler is attached, so the preselection
+            // does not close the list.
+            lb.Text = value as string;
+            lb.Height = c * lb.ItemHeight;
+            lb.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
+
+            _uis = (IWindowsFormsEditorService)serviceProvider.GetService(typeof(IWindowsFormsEditorService));
+            _uis.DropDownControl(lb);
+
+            // No selection means the user dismissed the list, so the old value stays.
+            if (lb.SelectedIndex == -1)
+            {
+                return value;
+            }
+
+            return lb.Text;
+        }
+
+        /// <summary>
+        /// Runs when the user picks an item; closes the drop-down so that DropDownControl returns.
+        /// </summary>
+        private void SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (_uis != null)
+            {
+                _uis.CloseDropDown();
+                _uis = null;
+            }
+        }
+
+        public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+        {
+            return UITypeEditorEditStyle.DropDown;
+        }
+    }
+}

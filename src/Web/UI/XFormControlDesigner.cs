@@ -1,0 +1,11 @@
+using System.Web.UI.Design;
+
+namespace XFormDesigner.Framework.Web.UI
+{
+    /// <summary>
+    /// Designer of the form controls: the controls render their own design-time markup.
+    /// </summary>
+    public class XFormControlDesigner : ControlDesigner
+    {
+    }
+}
