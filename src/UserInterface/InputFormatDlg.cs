@@ -46,8 +46,8 @@ namespace XFormDesigner.Framework.UserInterface
 
             _labFormat.Name = "_labFormat";
             _labFormat.Text = "Format:";
+            _labFormat.AutoSize = true;
             _labFormat.Location = new Point(12, 15);
-            _labFormat.Size = new Size(60, 13);
 
             _txtFormat.Name = "_txtFormat";
             _txtFormat.Location = new Point(75, 12);

@@ -1,0 +1,1 @@
+/* The client form engine is not part of this project; this placeholder stands in for it. */
