@@ -46,11 +46,13 @@ namespace XFormDesigner.Framework.Tests
             "{\"ESB\":\"ExchangeRate\",\"Filter\":\"Currency->10\",\"PreventCache\":true}")]
         public void DataSourceDialogReturnsTheTabsChoiceFilterAndDisableCache(Type control, string tab, string combo, string item, string grid, string expected)
         {
-            // The same answer on every tab: operator ">=" and value "10" in the first row. Only
-            // tables offer operators.
+            // A control with no data source yet. The same answer on every tab: operator ">=" and
+            // value "10" in the first row. Only tables offer operators.
             DesignerHost host = new DesignerHost();
             host.Answer = dlg =>
             {
+                Find<ComboBox>(dlg, "_cmbDS").SelectedItem = "Default";
+                Find<ComboBox>(dlg, "_cmbProcedureDataSource").SelectedItem = "Default";
                 Find<TabControl>(dlg, "_tabMain").SelectedTab = Find<TabPage>(dlg, tab);
                 Find<ComboBox>(dlg, combo).SelectedItem = item;
                 Find<FilterGrid>(dlg, grid)[2, 0].Value = ">=";
@@ -59,7 +61,7 @@ namespace XFormDesigner.Framework.Tests
                 return DesignerHost.OK(dlg);
             };
 
-            Assert.Equal(expected, host.Edit(Activator.CreateInstance(control), "XDataSource", Source("Default")).ToString());
+            Assert.Equal(expected, host.Edit(Activator.CreateInstance(control), "XDataSource", new XDataSource()).ToString());
         }
 
         [Theory]

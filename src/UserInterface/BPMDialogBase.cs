@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
+using BPM.Resources;
 
 namespace XFormDesigner.Framework.UserInterface
 {
@@ -9,6 +10,8 @@ namespace XFormDesigner.Framework.UserInterface
     {
         protected bool _exit = false;
         protected bool _bpmStandardDlg = true;
+        protected Button _btnOK;
+        protected Button _btnCancel;
         public BPMDialogBase()
         {
         }
@@ -44,6 +47,40 @@ namespace XFormDesigner.Framework.UserInterface
                 Top += 10;
                 Left += 10;
             }
+        }
+
+        /// <summary>
+        /// Lays the content out above a bottom row of OK and Cancel buttons, which are the accept
+        /// and cancel buttons of the dialog.
+        /// </summary>
+        protected void InitDialog(string name, string text, Control content, Size clientSize)
+        {
+            UIStrings uiStrings = new UIStrings();
+            _btnOK = new Button();
+            _btnOK.Name = "_btnOK";
+            _btnOK.Text = uiStrings["Dialog.Button.OK"];
+            _btnOK.DialogResult = DialogResult.OK;
+            _btnCancel = new Button();
+            _btnCancel.Name = "_btnCancel";
+            _btnCancel.Text = uiStrings["Dialog.Button.Cancel"];
+            _btnCancel.DialogResult = DialogResult.Cancel;
+
+            FlowLayoutPanel pnlBottom = new FlowLayoutPanel();
+            pnlBottom.Dock = DockStyle.Bottom;
+            pnlBottom.FlowDirection = FlowDirection.RightToLeft;
+            pnlBottom.Height = 35;
+            pnlBottom.Controls.Add(_btnCancel);
+            pnlBottom.Controls.Add(_btnOK);
+
+            content.Dock = DockStyle.Fill;
+            Name = name;
+            Text = text;
+            ClientSize = clientSize;
+            Padding = new Padding(10, 10, 10, 8);
+            Controls.Add(content);
+            Controls.Add(pnlBottom);
+            AcceptButton = _btnOK;
+            CancelButton = _btnCancel;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BPM.Resources;
 
 namespace XFormDesigner.Framework.UserInterface
 {
@@ -12,8 +11,6 @@ namespace XFormDesigner.Framework.UserInterface
     {
         private System.Windows.Forms.Label _labFormat;
         private TextBox _txtFormat;
-        private Button _btnOK;
-        private Button _btnCancel;
 
         /// <summary>
         /// format is the current format string and may be null.
@@ -21,10 +18,6 @@ namespace XFormDesigner.Framework.UserInterface
         public InputFormatDlg(string format)
         {
             InitializeComponent();
-
-            UIStrings uiStrings = new UIStrings();
-            _btnOK.Text = uiStrings["Dialog.Button.OK"];
-            _btnCancel.Text = uiStrings["Dialog.Button.Cancel"];
 
             _txtFormat.Text = format ?? string.Empty;
         }
@@ -41,43 +34,22 @@ namespace XFormDesigner.Framework.UserInterface
         {
             _labFormat = new System.Windows.Forms.Label();
             _txtFormat = new TextBox();
-            _btnOK = new Button();
-            _btnCancel = new Button();
+            Panel content = new Panel();
 
             _labFormat.Name = "_labFormat";
             _labFormat.Text = "Format:";
             _labFormat.AutoSize = true;
-            _labFormat.Location = new Point(12, 15);
+            _labFormat.Location = new Point(2, 5);
 
             _txtFormat.Name = "_txtFormat";
-            _txtFormat.Location = new Point(75, 12);
+            _txtFormat.Location = new Point(65, 2);
             _txtFormat.Size = new Size(237, 20);
             _txtFormat.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             _txtFormat.TabIndex = 0;
 
-            _btnOK.Name = "_btnOK";
-            _btnOK.DialogResult = DialogResult.OK;
-            _btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            _btnOK.Location = new Point(156, 48);
-            _btnOK.Size = new Size(75, 23);
-            _btnOK.TabIndex = 1;
-
-            _btnCancel.Name = "_btnCancel";
-            _btnCancel.DialogResult = DialogResult.Cancel;
-            _btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            _btnCancel.Location = new Point(237, 48);
-            _btnCancel.Size = new Size(75, 23);
-            _btnCancel.TabIndex = 2;
-
-            Name = "InputFormatDlg";
-            Text = "Input Format";
-            ClientSize = new Size(324, 81);
-            Controls.Add(_labFormat);
-            Controls.Add(_txtFormat);
-            Controls.Add(_btnOK);
-            Controls.Add(_btnCancel);
-            AcceptButton = _btnOK;
-            CancelButton = _btnCancel;
+            content.Controls.Add(_labFormat);
+            content.Controls.Add(_txtFormat);
+            InitDialog("InputFormatDlg", "Input Format", content, new Size(324, 81));
         }
     }
 }

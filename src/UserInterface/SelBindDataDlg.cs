@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BPM;
 using BPM.Client;
-using BPM.Resources;
 
 namespace XFormDesigner.Framework.UserInterface
 {
@@ -25,9 +24,6 @@ namespace XFormDesigner.Framework.UserInterface
         }
 
         private BufferedTreeView _tree;
-        private Panel _pnlBottom;
-        private Button _btnOK;
-        private Button _btnCancel;
 
         private string _selectedField;
         private bool _global;
@@ -45,9 +41,6 @@ namespace XFormDesigner.Framework.UserInterface
 
             InitializeComponent();
 
-            UIStrings uiStrings = new UIStrings();
-            _btnOK.Text = uiStrings["Dialog.Button.OK"];
-            _btnCancel.Text = uiStrings["Dialog.Button.Cancel"];
             _btnOK.Enabled = false;
 
             _tree.AddChildFolder += new BTAddChildFolder(_tree_AddChildFolder);
@@ -150,43 +143,12 @@ namespace XFormDesigner.Framework.UserInterface
         private void InitializeComponent()
         {
             _tree = new BufferedTreeView();
-            _pnlBottom = new Panel();
-            _btnOK = new Button();
-            _btnCancel = new Button();
 
             _tree.Name = "_tree";
-            _tree.Dock = DockStyle.Fill;
             _tree.HideSelection = false;
             _tree.TabIndex = 0;
 
-            _btnOK.Name = "_btnOK";
-            _btnOK.DialogResult = DialogResult.OK;
-            _btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            _btnOK.Location = new Point(134, 9);
-            _btnOK.Size = new Size(75, 23);
-            _btnOK.TabIndex = 0;
-
-            _btnCancel.Name = "_btnCancel";
-            _btnCancel.DialogResult = DialogResult.Cancel;
-            _btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            _btnCancel.Location = new Point(215, 9);
-            _btnCancel.Size = new Size(75, 23);
-            _btnCancel.TabIndex = 1;
-
-            _pnlBottom.Name = "_pnlBottom";
-            _pnlBottom.Dock = DockStyle.Bottom;
-            _pnlBottom.Size = new Size(290, 32);
-            _pnlBottom.Controls.Add(_btnOK);
-            _pnlBottom.Controls.Add(_btnCancel);
-
-            Name = "SelBindDataDlg";
-            Text = "Select Field";
-            ClientSize = new Size(310, 400);
-            Padding = new Padding(10, 10, 10, 8);
-            Controls.Add(_tree);
-            Controls.Add(_pnlBottom);
-            AcceptButton = _btnOK;
-            CancelButton = _btnCancel;
+            InitDialog("SelBindDataDlg", "Select Field", _tree, new Size(310, 400));
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BPM;
 using BPM.Client;
-using BPM.Resources;
 
 namespace XFormDesigner.Framework.UserInterface
 {
@@ -16,9 +15,6 @@ namespace XFormDesigner.Framework.UserInterface
     public class XDisplayColumnsDlg : BPMDialogBase
     {
         private CheckedListBox _lstColumns;
-        private Panel _pnlBottom;
-        private Button _btnOK;
-        private Button _btnCancel;
 
         /// <summary>
         /// The value each column had in the value passed in (for example a width), written back
@@ -33,10 +29,6 @@ namespace XFormDesigner.Framework.UserInterface
         public XDisplayColumnsDlg(IXFormDesignerWebServerIdentity iWebServerIdentity, object instance, string value)
         {
             InitializeComponent();
-
-            UIStrings uiStrings = new UIStrings();
-            _btnOK.Text = uiStrings["Dialog.Button.OK"];
-            _btnCancel.Text = uiStrings["Dialog.Button.Cancel"];
 
             // The columns of the value are listed even when the schema cannot be loaded.
             XKeyValueCollection columns = new XKeyValueCollection(value, XKeyValueCollection.EleSplit, XKeyValueCollection.CssEquSplit);
@@ -104,44 +96,13 @@ namespace XFormDesigner.Framework.UserInterface
         private void InitializeComponent()
         {
             _lstColumns = new CheckedListBox();
-            _pnlBottom = new Panel();
-            _btnOK = new Button();
-            _btnCancel = new Button();
 
             _lstColumns.Name = "_lstColumns";
-            _lstColumns.Dock = DockStyle.Fill;
             _lstColumns.CheckOnClick = true;
             _lstColumns.IntegralHeight = false;
             _lstColumns.TabIndex = 0;
 
-            _btnOK.Name = "_btnOK";
-            _btnOK.DialogResult = DialogResult.OK;
-            _btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            _btnOK.Location = new Point(114, 9);
-            _btnOK.Size = new Size(75, 23);
-            _btnOK.TabIndex = 0;
-
-            _btnCancel.Name = "_btnCancel";
-            _btnCancel.DialogResult = DialogResult.Cancel;
-            _btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            _btnCancel.Location = new Point(195, 9);
-            _btnCancel.Size = new Size(75, 23);
-            _btnCancel.TabIndex = 1;
-
-            _pnlBottom.Name = "_pnlBottom";
-            _pnlBottom.Dock = DockStyle.Bottom;
-            _pnlBottom.Size = new Size(270, 32);
-            _pnlBottom.Controls.Add(_btnOK);
-            _pnlBottom.Controls.Add(_btnCancel);
-
-            Name = "XDisplayColumnsDlg";
-            Text = "Display Columns";
-            ClientSize = new Size(290, 360);
-            Padding = new Padding(10, 10, 10, 8);
-            Controls.Add(_lstColumns);
-            Controls.Add(_pnlBottom);
-            AcceptButton = _btnOK;
-            CancelButton = _btnCancel;
+            InitDialog("XDisplayColumnsDlg", "Display Columns", _lstColumns, new Size(290, 360));
         }
     }
 }

@@ -163,9 +163,10 @@ namespace BPMServer
             return names;
         }
 
+        /// <summary>No name means the data source "Default", as for a control whose data source is not set yet.</summary>
         private static JObject FindDataSource(JObject data, NameValueCollection fields)
         {
-            string name = Required(fields, "DataSource");
+            string name = String.IsNullOrEmpty(fields["DataSource"]) ? "Default" : fields["DataSource"];
             return Find(Items(data, "dataSources"), name, "data source '" + name + "'");
         }
 
