@@ -3,8 +3,12 @@
 // data file named by the environment variable BPM_DATA (see stubs/data.json for its shape).
 using System;
 using System.Globalization;
+using System.Runtime.CompilerServices;
 using System.IO;
 using Newtonsoft.Json.Linq;
+
+// The stand-in server reads the same data file with the same helpers.
+[assembly: InternalsVisibleTo("BPMServer")]
 
 namespace BPM.Client
 {

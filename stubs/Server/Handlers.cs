@@ -9,6 +9,7 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using BPM.Client;
+using static BPM.Client.BPMConnection;
 using BPM.Client.Json.Converters;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -308,22 +309,6 @@ namespace BPMServer
             if (supportOp.HasValue)
                 reply.Add("supportOp", supportOp.Value);
             return reply;
-        }
-
-        private static JObject[] Items(JObject obj, string name)
-        {
-            JArray array = obj == null ? null : obj[name] as JArray;
-            if (array == null)
-                return new JObject[0];
-            return System.Linq.Enumerable.ToArray(array.Children<JObject>());
-        }
-
-        private static string Str(JObject obj, string name)
-        {
-            JToken token = obj == null ? null : obj[name];
-            if (token == null || token.Type == JTokenType.Null)
-                return null;
-            return (string)token;
         }
 
         #endregion
