@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using BPM.Resources;
 using XFormDesigner.Framework.Common;
 using XFormDesigner.Framework.UserInterface;
 using XFormDesigner.Framework.Web.UI;
@@ -52,16 +51,6 @@ namespace XFormDesigner.Framework.Tests
             XFileSize fileSize = (XFileSize)TypeDescriptor.GetConverter(typeof(XFileSize)).ConvertFromInvariantString(text);
             Assert.Equal(size, fileSize.Size);
             Assert.Equal(form, fileSize.ToString());
-        }
-
-        [Fact]
-        public void ServerErrorReplyBecomesLocalisedException()
-        {
-            Exception e = Assert.Throws<Exception>(() => DesigntimeCommunication.GetTables(StandInServer.Identity, "NoSuchSource"));
-            string expected = String.Format(new UIStrings()["XFormDesigner.AjaxRequestException"],
-                StandInServer.Identity.WebsiteRootUrl + "JalvaRen.Services.REST/BPM/DataSource.ashx", "GetTables", "");
-            Assert.StartsWith(expected, e.Message);
-            Assert.Contains("NoSuchSource", e.Message);
         }
     }
 

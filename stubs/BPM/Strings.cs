@@ -24,7 +24,7 @@ namespace BPM.Resources
             { "TaskState.Rejected", "Rejected" },
             { "TaskState.Aborted", "Aborted" },
             { "TaskState.Deleted", "Deleted" },
-            { "TaskState.NormalEnd", "Finished" },
+            { "TaskState.NormalEnd", "Approved" },
             { "TaskState1.NormalEnd", "The task was approved." },
             { "TaskState1.Rejected", "The task was rejected." },
 

@@ -6,6 +6,10 @@ using Newtonsoft.Json.Linq;
 
 namespace BPM.Client
 {
+    /// <summary>
+    /// XTaskStatus calls a normally finished task Approved and XSignTrace calls it NormalEnd: one
+    /// state under two names.
+    /// </summary>
     public enum TaskState
     {
         Undefined,
@@ -14,7 +18,7 @@ namespace BPM.Client
         Rejected,
         Aborted,
         Deleted,
-        NormalEnd
+        NormalEnd = Approved
     }
 
     public enum TransConditionType
