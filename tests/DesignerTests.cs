@@ -179,10 +179,8 @@ namespace XFormDesigner.Framework.Tests
         [Fact]
         public void FormFieldCellSearchButtonPutsTheChosenFieldInTheCell()
         {
-            // The editing control of the filter and map grids' form-field cells, as the cell sets
-            // it up. Its search button shows SelBindDataDlg modally; a timer answers it.
-            DataGridViewFormFieldCellEditor editor = new DataGridViewFormFieldCellEditor { iWebServerIdentity = StandInServer.Identity };
-            editor.EditingControlDataGridView = new MapGrid();
+            // A click on a Filter cell of the data source dialog starts the edit; the cell's search
+            // button shows SelBindDataDlg modally, and a timer answers it.
             Timer timer = new Timer { Interval = 50 };
             Exception failure = null;
             timer.Tick += (s, e) =>
@@ -195,14 +193,24 @@ namespace XFormDesigner.Framework.Tests
                 try { DesignerHost.Choose(dlg, "ERP", "Orders", "OrderNo"); }
                 catch (Exception x) { failure = x; dlg.Close(); }
             };
-            timer.Start();
+            DesignerHost host = new DesignerHost();
+            host.Answer = dlg =>
+            {
+                FilterGrid grid = Find<FilterGrid>(dlg, "_gridTableFilter");
+                grid.CurrentCell = grid[3, 0];
+                grid.BeginEdit(true);
+                timer.Start();
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(Find<Control>(grid.EditingControl, "_btnPanel"), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                grid.EndEdit();
+                Assert.Equal("Orders.OrderNo", grid[3, 0].Value);
+                return DesignerHost.OK(dlg);
+            };
 
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Find<Control>(editor, "_btnPanel"), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            XDataSource result = (XDataSource)host.Edit(new XDropDownList(), "XDataSource", Source("Default", "Employees"));
 
             Assert.Null(failure);
-            Assert.Equal("Orders.OrderNo", editor.EditingControlFormattedValue);
-            Assert.True(editor.EditingControlValueChanged);
+            Assert.Equal("ID->Orders.OrderNo", result.Filter);
         }
 
         [Fact]

@@ -39,6 +39,14 @@ namespace XFormDesigner.Framework.Tests
             Assert.Contains("<input type=\"text\" value=\"a.doc;b.pdf\"", WebPage.Render(files));
         }
 
+        [Fact]
+        public void TextBoxWithDisplayLookupKeepsPostedValue()
+        {
+            XTextBox payee = new XTextBox { ID = "Payee", ValueToDisplayText = new XValueToDisplayText("{\"DataSource\":\"Default\",\"TableName\":\"Employees\"}") };
+            Assert.True(Post(payee, "Payee", "bob", "Payee$dsp", "Bob Builder"));
+            Assert.Contains("value=\"bob\"", WebPage.Render(payee));
+        }
+
         [Theory]
         [InlineData(DateTimePickerType.TimeMinutes15, "2024-04-01", "10:30", "09", "2024-04-01 10:30", "<option selected=\"selected\" value=\"10:30\">")]
         [InlineData(DateTimePickerType.TimeMinutes, "2024-04-01", null, "09", "2024-04-01 09:05", "<option selected=\"selected\" value=\"05\">")]

@@ -21,13 +21,16 @@ namespace XFormDesigner.Framework.Common
         public string ProcessVersion { get; private set; }
 
         /// <summary>
-        /// Built once per request and kept in the request's items.
+        /// Built once per request and kept in the request's items; null outside a request, as in a
+        /// form designer.
         /// </summary>
         public static XFormContext Current
         {
             get
             {
                 HttpContext httpContext = HttpContext.Current;
+                if (httpContext == null)
+                    return null;
                 XFormContext context = httpContext.Items[typeof(XFormContext)] as XFormContext;
                 if (context == null)
                 {

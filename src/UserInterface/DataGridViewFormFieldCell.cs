@@ -52,13 +52,17 @@ namespace XFormDesigner.Framework.UserInterface
         public override void InitializeEditingControl(int rowIndex, object
             initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            // Set the value of the editing control to the current cell value.
-            base.InitializeEditingControl(rowIndex, initialFormattedValue,
-                dataGridViewCellStyle);
+            // Set the value of the editing control to the current cell value. Mono's text box cell
+            // would replace the control that EditType names with its own text box, so Mono skips it.
+            if (Type.GetType("Mono.Runtime") == null)
+                base.InitializeEditingControl(rowIndex, initialFormattedValue,
+                    dataGridViewCellStyle);
 
             // The as cast depends on EditType. The editing control must be a
             // DataGridViewFormFieldCellEditor, or editor is null.
             DataGridViewFormFieldCellEditor editor = DataGridView.EditingControl as DataGridViewFormFieldCellEditor;
+            // Setting Text notifies the grid, which Mono attaches only after this call returns.
+            editor.EditingControlDataGridView = DataGridView;
             editor.iWebServerIdentity = _iWebServerIdentity;
             editor.Global = _global;
             editor.SystemVariables = _systemVariables;

@@ -631,14 +631,13 @@ namespace XFormDesigner.Framework.Web.UI
 
         protected override bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
-            // With a display lookup the posted display text becomes Text, and the post is always
-            // reported as changed.
+            // With a display lookup the posted value, not its display text, becomes Text, and the
+            // post is always reported as changed.
             if (!this.HiddenInput && ValueToDisplayText.IsValid)
             {
                 string v = postCollection[this.UniqueID];
-                string dsp = postCollection[this.UniqueID + IdSeparator + "dsp"];
                 
-                Text = dsp;
+                Text = v;
 
                 return true;
             }
