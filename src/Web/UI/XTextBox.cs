@@ -466,7 +466,7 @@ namespace XFormDesigner.Framework.Web.UI
                 if (DesignMode)
                     tb.Visible = false;
 
-                // This ID must match the key that LoadPostData reads the display value from.
+                // The display box posts under its own key; LoadPostData reads only the value posted under UniqueID.
                 tbDisplay.ID = UniqueID + IdSeparator + "dsp";
                 tbDisplay.CssClass = "yz-xform-field-ele yz-xform-field-ele-trans yz-xform-field-ele-input yz-xform-field-ele-input-display";
                 tbDisplay.ReadOnly = true;
