@@ -94,6 +94,8 @@ namespace XFormDesigner.Framework.Tests
             host.Answer = dlg =>
             {
                 FilterGrid grid = Find<FilterGrid>(dlg, "_grid");
+                // .NET refuses a column without a cell template.
+                Assert.All(grid.Columns.Cast<DataGridViewColumn>(), column => Assert.NotNull(column.CellType));
                 int row = Row(grid, field);
                 grid[2, row].Value = ">=";
                 grid[3, row].Value = "10";
@@ -101,6 +103,22 @@ namespace XFormDesigner.Framework.Tests
             };
 
             Assert.Equal(expected, host.Edit(Control(control), null, value, new XFilterEditor()));
+        }
+
+        [Fact]
+        public void FilterDialogOffersStringOperatorsForAFieldOfUnknownType()
+        {
+            // ERP.Orders.Memo has no type in the tests' data file.
+            DesignerHost host = new DesignerHost();
+            host.Answer = dlg =>
+            {
+                FilterGrid grid = Find<FilterGrid>(dlg, "_grid");
+                DataGridViewComboBoxCell op = (DataGridViewComboBoxCell)grid[2, Row(grid, "Memo")];
+                Assert.Equal(new object[] { "like", ">", ">=", "=", "<", "<=" }, ((System.Data.DataTable)op.DataSource).Rows.Cast<System.Data.DataRow>().Select(r => r["Value"]));
+                return DesignerHost.OK(dlg);
+            };
+
+            Assert.Equal("Memo->abc|like", host.Edit(new XDataBrowserButton { XDataSource = Source("ERP", "Orders") }, null, "Memo->abc|like", new XFilterEditor()));
         }
 
         [Theory]
@@ -112,6 +130,7 @@ namespace XFormDesigner.Framework.Tests
             host.Answer = dlg =>
             {
                 MapGrid grid = Find<MapGrid>(dlg, "_grid");
+                Assert.All(grid.Columns.Cast<DataGridViewColumn>(), column => Assert.NotNull(column.CellType));
                 int row = Row(grid, field);
                 grid[2, row].Value = "Staff." + field;
                 return DesignerHost.OK(dlg);
@@ -262,12 +281,22 @@ namespace XFormDesigner.Framework.Tests
         [InlineData(typeof(XFormApplicationNameEditor), "old")]
         [InlineData(typeof(XProcedureNameEditor), "old")]
         [InlineData(typeof(XTableAndViewNameEditor), "old")]
-        [InlineData(typeof(XFilterNameEditor), "")]
+        [InlineData(typeof(XFilterNameEditor), "old")]
         public void EditorWithoutServerIdentityShowsNothing(Type editor, string expected)
         {
             DesignerHost host = new DesignerHost { Identity = null };
 
             Assert.Equal(expected, host.Edit(Control(typeof(XDataBrowserButton)), null, "old", (UITypeEditor)Activator.CreateInstance(editor)));
+        }
+
+        [Fact]
+        public void ProcedureEditorKeepsTheValueWhenTheServerHasNoList()
+        {
+            // The stand-in replies null for ERP's procedures, which the tests' data file holds as null.
+            DesignerHost host = new DesignerHost { Pick = "" };
+
+            Assert.Equal("old", host.Edit(new XAddBlockButton { DataSource = "ERP" }, null, "old", new XProcedureNameEditor()));
+            Assert.Empty(host.Listed);
         }
 
         [Fact]

@@ -87,14 +87,15 @@ namespace XFormDesigner.Framework.Tests
         }
 
         [Theory]
-        [InlineData("pn=Leave", XActionType.Default, "", "DoAction=\"Submit\" SignValidationGroup=\"submit\"")]
-        [InlineData("pid=14", XActionType.Default, "", "DoAction=\"Return\" SignValidationGroup=\"return\"")]
-        [InlineData("pn=Leave", XActionType.Custom, " save draft", "DoAction=\"Save Draft\" SignValidationGroup=\"\"")]
-        public void SignButtonSignsThroughLinkOfItsStep(string query, XActionType action, string custom, string expected)
+        [InlineData("pn=Leave", XActionType.Default, "", "T.Who", "DoAction=\"Submit\" SignValidationGroup=\"submit\" AccountField=\"T.Who\"")]
+        [InlineData("pid=14", XActionType.Default, "", "", "DoAction=\"Return\" SignValidationGroup=\"return\" LoginUserAccount=\"tom\"")]
+        [InlineData("pn=Leave", XActionType.Custom, " save draft", "T.Who", "DoAction=\"Save Draft\" SignValidationGroup=\"\" AccountField=\"T.Who\"")]
+        public void SignButtonSignsThroughLinkOfItsStep(string query, XActionType action, string custom, string accountField, string expected)
         {
-            XSignButton button = new XSignButton { ID = "Sign", Text = "Sign", DoAction = action, CustomActionName = custom, AccountField = "T.Who" };
+            // Without an account field the button signs as the page's user, tom.
+            XSignButton button = new XSignButton { ID = "Sign", Text = "Sign", DoAction = action, CustomActionName = custom, AccountField = accountField };
             string html = WebPage.Render(button, query);
-            Assert.Contains("<input " + expected + " AccountField=\"T.Who\" type=\"button\" name=\"Sign\" value=\"Sign\" id=\"Sign\" class=\"yz-xform-field-button yz-xform-field-browserbutton\"", html);
+            Assert.Contains("<input " + expected + " type=\"button\" name=\"Sign\" value=\"Sign\" id=\"Sign\" class=\"yz-xform-field-button yz-xform-field-browserbutton\"", html);
         }
 
         [Theory]

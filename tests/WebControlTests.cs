@@ -116,6 +116,13 @@ namespace XFormDesigner.Framework.Tests
                 "<div class=\"yz-xform-field-wrap\" style=\"color:red;\">", "<select class=\"yz-xform-field-ele yz-xform-field-ele-trans yz-xform-field-ele-input yz-xform-field-ele-select\">",
                 "<option selected=\"selected\" value=\"\">Choose</option>", "<option value=\"S\">Sales</option>");
             Assert.DoesNotContain("DisplayColumn", html);
+
+            // A selected item, such as a saved or posted value, stays selected under the prompt.
+            XDropDownList saved = new XDropDownList { ID = "Dept", PromptText = "Choose" };
+            saved.Items.Add(new ListItem("Sales", "S"));
+            saved.Items.Add(new ListItem("Support", "P") { Selected = true });
+            WebPage.InOrder(WebPage.Render(saved), "<option value=\"\">Choose</option>", "<option value=\"S\">Sales</option>", "<option selected=\"selected\" value=\"P\">Support</option>");
+            Assert.Equal("P", saved.SelectedValue);
         }
 
         [Fact]

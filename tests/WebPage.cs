@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security.Principal;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
@@ -34,6 +35,8 @@ namespace XFormDesigner.Framework.Tests
         {
             StringWriter output = new StringWriter();
             HttpContext context = new HttpContext(new HttpRequest("Default.aspx", "http://localhost/Default.aspx", query), new HttpResponse(output));
+            // The page's signed-in user.
+            context.User = new GenericPrincipal(new GenericIdentity("tom"), new string[0]);
             HttpContext.Current = context;
             Page page = new TestPage();
             page.Controls.Add(control);

@@ -170,7 +170,7 @@ namespace XFormDesigner.Framework.UserInterface
         /// </summary>
         protected virtual void DrawComboButton(Graphics gs, Rectangle rc, ButtonState state)
         {
-            Bitmap bmpSearch = new Bitmap(typeof(DataGridViewFormFieldCellEditor), "Search.bmp");
+            Bitmap bmpSearch = _bmpSearch;
             if (state != ButtonState.Normal)
             {
                 rc.Offset(2, 2);

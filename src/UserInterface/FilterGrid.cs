@@ -56,7 +56,7 @@ namespace XFormDesigner.Framework.UserInterface
 
             DataGridViewColumn col;
 
-            col = new DataGridViewColumn();
+            col = new DataGridViewTextBoxColumn();
             col.HeaderText = uIStrings["XFormDesigner.FilterGrid.Field"];
             col.SortMode = DataGridViewColumnSortMode.NotSortable;
             col.Width = 160;
@@ -65,13 +65,13 @@ namespace XFormDesigner.Framework.UserInterface
             col.ReadOnly = true;
             Columns.Add(col);
 
-            col = new DataGridViewColumn();
+            col = new DataGridViewTextBoxColumn();
             col.HeaderText = uIStrings["XFormDesigner.FilterGrid.DataType"];
             col.SortMode = DataGridViewColumnSortMode.NotSortable;
             col.Width = 90;
             Columns.Add(col);
 
-            col = new DataGridViewColumn();
+            col = new DataGridViewTextBoxColumn();
             col.HeaderText = uIStrings["XFormDesigner.FilterGrid.Operator"];
             col.SortMode = DataGridViewColumnSortMode.NotSortable;
             col.Width = 80;
@@ -83,7 +83,7 @@ namespace XFormDesigner.Framework.UserInterface
             col.Visible = ShowOpByDefault;
             _colOp = col;
 
-            col = new DataGridViewColumn();
+            col = new DataGridViewTextBoxColumn();
             col.HeaderText = uIStrings["XFormDesigner.FilterGrid.Filter"];
             col.SortMode = DataGridViewColumnSortMode.NotSortable;
             col.Width = 266;
@@ -175,7 +175,7 @@ namespace XFormDesigner.Framework.UserInterface
             opCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.DropDownButton;
             opCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             opCell.Style.SelectionBackColor = System.Drawing.Color.Transparent;
-            string[] ops = GetOpsFromDataColumn(dataCol.DataType);
+            string[] ops = GetOpsFromDataColumn(dataCol.DataType ?? typeof(string));
             System.Data.DataTable ds = GetDataSourceFromOps(ops, map);
             opCell.DataSource = ds;
             opCell.DisplayMember = "Name";

@@ -31,7 +31,7 @@ namespace XFormDesigner.Framework.UserInterface
             SelectionMode = DataGridViewSelectionMode.CellSelect;
             EditMode = DataGridViewEditMode.EditOnEnter;
             GridColor = Color.FromKnownColor(KnownColor.ButtonFace);
-            dataGridViewColumn = new DataGridViewColumn();
+            dataGridViewColumn = new DataGridViewTextBoxColumn();
             dataGridViewColumn.HeaderText = uIStrings["XFormDesigner.MapGrid.Field"];
             dataGridViewColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
             dataGridViewColumn.Width = 160;
@@ -39,14 +39,14 @@ namespace XFormDesigner.Framework.UserInterface
             dataGridViewColumn.ValueType = typeof(string);
             dataGridViewColumn.ReadOnly = true;
             Columns.Add(dataGridViewColumn);
-            dataGridViewColumn2 = new DataGridViewColumn();
+            dataGridViewColumn2 = new DataGridViewTextBoxColumn();
             dataGridViewColumn2.HeaderText = "";
             dataGridViewColumn2.SortMode = DataGridViewColumnSortMode.NotSortable;
             dataGridViewColumn2.Width = 30;
             dataGridViewColumn2.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             dataGridViewColumn2.ValueType = typeof(string);
             Columns.Add(dataGridViewColumn2);
-            dataGridViewColumn3 = new DataGridViewColumn();
+            dataGridViewColumn3 = new DataGridViewTextBoxColumn();
             dataGridViewColumn3.HeaderText = uIStrings["XFormDesigner.MapGrid.MapTo"];
             dataGridViewColumn3.SortMode = DataGridViewColumnSortMode.NotSortable;
             dataGridViewColumn3.Width = 256;

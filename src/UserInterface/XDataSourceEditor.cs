@@ -41,6 +41,7 @@ namespace XFormDesigner.Framework.UserInterface
                     dataSource = xDataSourceDlg.Value;
 
                 }
+                xDataSourceDlg.Dispose();
                 result = dataSource;
             }
             return result;

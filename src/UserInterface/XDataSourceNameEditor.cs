@@ -32,9 +32,8 @@ namespace XFormDesigner.Framework.UserInterface
             lb.BorderStyle = System.Windows.Forms.BorderStyle.None;
             // 查询工作流所有的数据源，将查询的结果添加到窗体
             BPMObjectNameCollection names = DesigntimeCommunication.GetDataSourceNames(iWebServerIdentity);
-            // The names are enumerated before the null check further down, so a null collection
-            // fails here rather than returning the value.
-            foreach (string s in names)
+            // A null collection lists nothing, and the null check further down returns the value.
+            foreach (string s in names ?? new BPMObjectNameCollection())
             {
                 lb.Items.Add(s);
             }

@@ -35,8 +35,8 @@ namespace XFormDesigner.Framework.UserInterface
             lb.BorderStyle = System.Windows.Forms.BorderStyle.None;
             // 查询所有的ESB对象，将查询的结果添加到窗体
             BPMObjectNameCollection names = DesigntimeCommunication.GetESBObjects(iWebServerIdentity);
-            // A null collection throws here, before the names null check below is reached.
-            foreach (string s in names)
+            // A null collection lists nothing, and the names null check below returns the value.
+            foreach (string s in names ?? new BPMObjectNameCollection())
             {
                 lb.Items.Add(s);
             }

@@ -47,10 +47,9 @@ namespace XFormDesigner.Framework.UserInterface
             // 获得获得在设计时期的工作流服务器的访问接口，没有就返回
             IXFormDesignerWebServerIdentity iWebServerIdentity = (IXFormDesignerWebServerIdentity)serviceProvider.GetService(
                 typeof(IXFormDesignerWebServerIdentity));
-            // This path returns an empty string, not the old value, so a missing server identity
-            // clears the property.
+            // Without a server identity the old value is kept.
             if (iWebServerIdentity == null)
-                return string.Empty;
+                return value;
 
             // 查询数据源的所有字段，将查询的结果添加到窗体
             FlowDataParams symbols = DesigntimeCommunication.GetDataSourceParams(iWebServerIdentity, tns.DataSourceName, tns.TableName, tns.ProcedureName, tns.ESB);

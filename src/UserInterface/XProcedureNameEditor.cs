@@ -36,8 +36,8 @@ namespace XFormDesigner.Framework.UserInterface
             lb.BorderStyle = System.Windows.Forms.BorderStyle.None;
             // 查询工作流所有的存储过程，将查询的结果添加到窗体
             BPMObjectNameCollection names = DesigntimeCommunication.GetProcedures(iWebServerIdentity, tns.DataSourceName);
-            // Enumerating here means a null result throws before the later null check can run.
-            foreach (string s in names)
+            // A null result lists nothing; the null check after the drop-down keeps the value.
+            foreach (string s in names ?? new BPMObjectNameCollection())
             {
                 lb.Items.Add(s);
             }

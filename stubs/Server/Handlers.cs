@@ -1,6 +1,7 @@
 // Stand-in for the maker's workflow web server: the methods of the two designer-time handlers.
 // Replies:
-//   name lists                -> a JSON array of strings, e.g. ["Default","ERP"]
+//   name lists                -> a JSON array of strings, e.g. ["Default","ERP"]; null where the data
+//                                file holds null for the list
 //   schemas and parameters    -> {"success":true,"tables":[{"name":"Orders","columns":[{"name":"ID","type":"System.Int32"},...]}]}
 //                                (parameter replies also carry "supportOp": true for tables and views,
 //                                false for procedures and service-bus objects, as set for xclasses)
@@ -27,13 +28,13 @@ namespace BPMServer
                 case "GetDataSourceNames":
                     return GetDataSourceNames(data, fields["captibity"]);
                 case "GetTables":
-                    return Names(Items(FindDataSource(data, fields), "tables"));
+                    return NameList(FindDataSource(data, fields), "tables");
                 case "GetViews":
-                    return Names(Items(FindDataSource(data, fields), "views"));
+                    return NameList(FindDataSource(data, fields), "views");
                 case "GetProcedures":
-                    return Names(Items(FindDataSource(data, fields), "procedures"));
+                    return NameList(FindDataSource(data, fields), "procedures");
                 case "GetESBObjects":
-                    return Names(Items(data, "esbObjects"));
+                    return NameList(data, "esbObjects");
 
                 case "GetTableSchema":
                 {
@@ -280,6 +281,13 @@ namespace BPMServer
             foreach (JObject item in items)
                 names.Add(Str(item, "name"));
             return names;
+        }
+
+        /// <summary>The names of a list of the data file; a list that it holds as null gives null.</summary>
+        private static JToken NameList(JObject owner, string name)
+        {
+            JToken list = owner[name];
+            return list != null && list.Type == JTokenType.Null ? list : Names(Items(owner, name));
         }
 
         /// <summary>A data set of one table, written by the client library's own converter.</summary>

@@ -120,7 +120,7 @@ namespace XFormDesigner.Framework.Web.UI
         /// DefaultValue is given as the string "-1" though the property is an int; the getter's
         /// fallback is -1.
         /// </summary>
-        [DefaultValue("-1")]
+        [DefaultValue(-1)]
         [YZWebCategory("XForm")]
         public virtual int PopupWndWidth
         {
@@ -133,7 +133,7 @@ namespace XFormDesigner.Framework.Web.UI
             set { ViewState["PopupWndWidth"] = value; }
         }
 
-        [DefaultValue("-1")]
+        [DefaultValue(-1)]
         [YZWebCategory("XForm")]
         public virtual int PopupWndHeight
         {

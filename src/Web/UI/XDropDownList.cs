@@ -431,6 +431,10 @@ namespace XFormDesigner.Framework.Web.UI
 
             AutoListBox.Font.CopyFrom(Font);
             AutoListBox.ForeColor = ForeColor;
+            // Read before Text, whose getter selects the first item when none is selected.
+            bool itemSelected = false;
+            foreach (ListItem li in Items)
+                itemSelected |= li.Selected;
             // Text is applied before any items are added to the inner list.
             AutoListBox.Text = Text;
 
@@ -450,9 +454,9 @@ namespace XFormDesigner.Framework.Web.UI
                 AutoListBox.Items.Add(li);
             }
 
-            // With a prompt present, the prompt is forced as the selection and overrides any
-            // selection from Text or Items.
-            if (item != null)
+            // With a prompt present, the prompt is selected unless one of this control's items
+            // already is, as a saved or posted value.
+            if (item != null && !itemSelected)
                 AutoListBox.SelectedIndex = 0;
 
             // Same split as the date picker. Unknown, padding and margin go to the inner wrap, and

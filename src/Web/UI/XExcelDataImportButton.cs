@@ -98,7 +98,7 @@ namespace XFormDesigner.Framework.Web.UI
         /// <summary>
         /// -1 is the stored default; it is passed to the client unchanged.
         /// </summary>
-        [DefaultValue("-1")]
+        [DefaultValue(-1)]
         [YZWebCategory("XForm")]
         public virtual int PopupWndWidth
         {
@@ -113,7 +113,7 @@ namespace XFormDesigner.Framework.Web.UI
             }
         }
 
-        [DefaultValue("-1")]
+        [DefaultValue(-1)]
         [YZWebCategory("XForm")]
         public virtual int PopupWndHeight
         {

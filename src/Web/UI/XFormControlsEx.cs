@@ -781,7 +781,7 @@ namespace XFormDesigner.Framework.Web.UI
             }
         }
 
-        [YZWebCategory("XForm"), DefaultValue("-1")]
+        [YZWebCategory("XForm"), DefaultValue(-1)]
         public virtual int PopupWndWidth
         {
             get
@@ -797,7 +797,7 @@ namespace XFormDesigner.Framework.Web.UI
             }
         }
 
-        [YZWebCategory("XForm"), DefaultValue("-1")]
+        [YZWebCategory("XForm"), DefaultValue(-1)]
         public virtual int PopupWndHeight
         {
             get

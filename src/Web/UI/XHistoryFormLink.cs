@@ -100,7 +100,7 @@ namespace XFormDesigner.Framework.Web.UI
             }
         }
 
-        [DefaultValue("-1")]
+        [DefaultValue(-1)]
         [YZWebCategory("XForm")]
         public virtual int PopupWndWidth
         {
@@ -117,7 +117,7 @@ namespace XFormDesigner.Framework.Web.UI
             }
         }
 
-        [DefaultValue("-1")]
+        [DefaultValue(-1)]
         [YZWebCategory("XForm")]
         public virtual int PopupWndHeight
         {
@@ -866,7 +866,7 @@ namespace XFormDesigner.Framework.Web.UI
             // Starts empty so that a form in neither process nor post model finds no link and ends
             // up disabled.
             LinkCollection linkCollection = new LinkCollection();
-            string strUserAccount = null;
+            string strUserAccount = Page.User.Identity.Name;
 
             XFormContext context = XFormContext.Current;
             if (context.IsProcessModel)

@@ -77,7 +77,7 @@ namespace XFormDesigner.Framework.Web.UI
         }
 
         /// <summary>
-        /// Returns the first index whose node name and handler account both match under
+        /// Returns the first index whose node name and recipient account both match under
         /// NameCompare.EquName, or -1 when none does.
         /// </summary>
         private int IndexOfRecipientAccount(BPMStepCollection steps, string nodeName, string handlerAccount)
@@ -85,7 +85,7 @@ namespace XFormDesigner.Framework.Web.UI
             for (int i = 0; i < steps.Count; i++)
             {
                 if(NameCompare.EquName(steps[i].NodeName,nodeName)
-                    && NameCompare.EquName(steps[i].HandlerAccount,handlerAccount))
+                    && NameCompare.EquName(steps[i].RecipientAccount,handlerAccount))
                 {
                     return i;
                 }
@@ -108,10 +108,7 @@ namespace XFormDesigner.Framework.Web.UI
                 BPMProcStep step = steps[i];
                 if (!step.IsHumanProcessed) continue;
 
-                // The lookup compares the recipient against HandlerAccount in the group, while the
-                // rename loop below sets HandlerAccount only after grouping ends. A repeat counts
-                // only when the stored step's HandlerAccount already equals the new step's
-                // RecipientAccount.
+                // A repeat is a step at the same node for the same recipient, whoever handled it.
                 int ret = IndexOfRecipientAccount(group, step.NodeName, step.RecipientAccount);
                 if (ret != -1)
                 {

@@ -37,7 +37,7 @@ namespace XFormDesigner.Framework.Web.UI
             base.OnPreRender(e);
         }
 
-        [YZWebCategory("XForm"), DefaultValue("-1")]
+        [YZWebCategory("XForm"), DefaultValue(-1)]
         public virtual int PopupWndWidth
         {
             get
@@ -54,7 +54,7 @@ namespace XFormDesigner.Framework.Web.UI
             }
         }
 
-        [YZWebCategory("XForm"), DefaultValue("-1")]
+        [YZWebCategory("XForm"), DefaultValue(-1)]
         public virtual int PopupWndHeight
         {
             get
