@@ -117,8 +117,7 @@ namespace XFormDesigner.Framework.Web.UI
         }
 
         /// <summary>
-        /// DefaultValue is given as the string "-1" though the property is an int; the getter's
-        /// fallback is -1.
+        /// The default, -1, is also the getter's fallback.
         /// </summary>
         [DefaultValue(-1)]
         [YZWebCategory("XForm")]
