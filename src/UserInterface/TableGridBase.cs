@@ -14,8 +14,7 @@ namespace XFormDesigner.Framework.UserInterface
         {
             // A cell whose formatted value equals the sentinel shows a message and keeps focus
             // until it is changed.
-            bool flag = e.FormattedValue is string && (e.FormattedValue as string) == BPMSysInvalidateValue;
-            if (flag)
+            if (e.FormattedValue is string formattedText && formattedText == BPMSysInvalidateValue)
             {
                 MessageBox.Show(new UIStrings()["XFormDesigner.TableGrid.InvalidateValue.Text"]);
                 e.Cancel = true;
