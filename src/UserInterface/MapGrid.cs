@@ -19,9 +19,9 @@ namespace XFormDesigner.Framework.UserInterface
     {
         protected override void InitColumn()
         {
-            DataGridViewColumn dataGridViewColumn;
-            DataGridViewColumn dataGridViewColumn2;
-            DataGridViewColumn dataGridViewColumn3;
+            DataGridViewColumn fieldColumn;
+            DataGridViewColumn arrowColumn;
+            DataGridViewColumn mapToColumn;
             UIStrings uIStrings = new UIStrings();
             Columns.Clear();
             AllowUserToAddRows = false;
@@ -31,46 +31,46 @@ namespace XFormDesigner.Framework.UserInterface
             SelectionMode = DataGridViewSelectionMode.CellSelect;
             EditMode = DataGridViewEditMode.EditOnEnter;
             GridColor = Color.FromKnownColor(KnownColor.ButtonFace);
-            dataGridViewColumn = new DataGridViewTextBoxColumn();
-            dataGridViewColumn.HeaderText = uIStrings["XFormDesigner.MapGrid.Field"];
-            dataGridViewColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
-            dataGridViewColumn.Width = 160;
-            dataGridViewColumn.Frozen = true;
-            dataGridViewColumn.ValueType = typeof(string);
-            dataGridViewColumn.ReadOnly = true;
-            Columns.Add(dataGridViewColumn);
-            dataGridViewColumn2 = new DataGridViewTextBoxColumn();
-            dataGridViewColumn2.HeaderText = "";
-            dataGridViewColumn2.SortMode = DataGridViewColumnSortMode.NotSortable;
-            dataGridViewColumn2.Width = 30;
-            dataGridViewColumn2.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            dataGridViewColumn2.ValueType = typeof(string);
-            Columns.Add(dataGridViewColumn2);
-            dataGridViewColumn3 = new DataGridViewTextBoxColumn();
-            dataGridViewColumn3.HeaderText = uIStrings["XFormDesigner.MapGrid.MapTo"];
-            dataGridViewColumn3.SortMode = DataGridViewColumnSortMode.NotSortable;
-            dataGridViewColumn3.Width = 256;
-            dataGridViewColumn3.ValueType = typeof(string);
-            Columns.Add(dataGridViewColumn3);
+            fieldColumn = new DataGridViewTextBoxColumn();
+            fieldColumn.HeaderText = uIStrings["XFormDesigner.MapGrid.Field"];
+            fieldColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+            fieldColumn.Width = 160;
+            fieldColumn.Frozen = true;
+            fieldColumn.ValueType = typeof(string);
+            fieldColumn.ReadOnly = true;
+            Columns.Add(fieldColumn);
+            arrowColumn = new DataGridViewTextBoxColumn();
+            arrowColumn.HeaderText = "";
+            arrowColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+            arrowColumn.Width = 30;
+            arrowColumn.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            arrowColumn.ValueType = typeof(string);
+            Columns.Add(arrowColumn);
+            mapToColumn = new DataGridViewTextBoxColumn();
+            mapToColumn.HeaderText = uIStrings["XFormDesigner.MapGrid.MapTo"];
+            mapToColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+            mapToColumn.Width = 256;
+            mapToColumn.ValueType = typeof(string);
+            Columns.Add(mapToColumn);
         }
         
         protected override DataGridViewRow GetRow(FlowDataColumn dataCol)
         {
             DataGridViewRow dataGridViewRow = new DataGridViewRow();
-            DataGridViewTextBoxCell dataGridViewTextBoxCell = new DataGridViewTextBoxCell();
-            dataGridViewTextBoxCell.Value = dataCol.ColumnName;
-            dataGridViewRow.Cells.Add(dataGridViewTextBoxCell);
-            dataGridViewTextBoxCell.ReadOnly = true;
-            DataGridViewTextBoxCell dataGridViewTextBoxCell2 = new DataGridViewTextBoxCell();
-            dataGridViewTextBoxCell2.Value = "->";
-            dataGridViewRow.Cells.Add(dataGridViewTextBoxCell2);
-            dataGridViewTextBoxCell2.ReadOnly = true;
-            DataGridViewFormFieldCell dataGridViewFormFieldCell = new DataGridViewFormFieldCell(_iWebServerIdentity, false, false);
+            DataGridViewTextBoxCell fieldNameCell = new DataGridViewTextBoxCell();
+            fieldNameCell.Value = dataCol.ColumnName;
+            dataGridViewRow.Cells.Add(fieldNameCell);
+            fieldNameCell.ReadOnly = true;
+            DataGridViewTextBoxCell arrowCell = new DataGridViewTextBoxCell();
+            arrowCell.Value = "->";
+            dataGridViewRow.Cells.Add(arrowCell);
+            arrowCell.ReadOnly = true;
+            DataGridViewFormFieldCell mapToCell = new DataGridViewFormFieldCell(_iWebServerIdentity, false, false);
             // The mapping target is read back from column 2 into MapTo, but it is loaded here from
             // FilterValue, so the saved map has to come back through FilterValue after merging.
-            dataGridViewFormFieldCell.Value = dataCol.FilterValue;
-            dataGridViewRow.Cells.Add(dataGridViewFormFieldCell);
-            dataGridViewRow.Height = 18;
+            mapToCell.Value = dataCol.FilterValue;
+            dataGridViewRow.Cells.Add(mapToCell);
+            dataGridViewRow.Height = RowHeight;
             return dataGridViewRow;
         }
         
@@ -83,9 +83,8 @@ namespace XFormDesigner.Framework.UserInterface
             FlowDataColumn flowDataColumn = new FlowDataColumn();
             string columnName = base[0, index].Value as string;
             flowDataColumn.ColumnName = columnName;
-            object mapToCell = base[2, index];
-            DataGridViewTextBoxCell mapToTextCell = (mapToCell as DataGridViewTextBoxCell);
-            flowDataColumn.MapTo = (mapToTextCell.Value as string);
+            DataGridViewTextBoxCell mapToTextCell = base[2, index] as DataGridViewTextBoxCell;
+            flowDataColumn.MapTo = mapToTextCell.Value as string;
             return flowDataColumn;
         }
 
@@ -101,8 +100,7 @@ namespace XFormDesigner.Framework.UserInterface
                 XKeyValueCollection xKeyValueCollection = new XKeyValueCollection();
                 foreach (FlowDataColumn current in table.Columns)
                 {
-                    bool flag = !string.IsNullOrEmpty(current.MapTo);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(current.MapTo))
                     {
                         xKeyValueCollection.Add(current.ColumnName, current.MapTo);
                     }
@@ -120,8 +118,7 @@ namespace XFormDesigner.Framework.UserInterface
             XKeyValueCollection xKeyValueCollection = new XKeyValueCollection(value, XKeyValueCollection.EleSplit, XKeyValueCollection.MapEquSplit);
             ITableNameService tableNameService = service as ITableNameService;
             ITableDefineService tableDefineService = service as ITableDefineService;
-            bool flag = tableNameService != null;
-            if (flag)
+            if (tableNameService != null)
             {
                 DataSourceName = tableNameService.DataSourceName;
                 TableName = tableNameService.TableName;
@@ -130,8 +127,7 @@ namespace XFormDesigner.Framework.UserInterface
                 FlowDataTable table = xKeyValueCollection.GetTable();
                 Table = table;
             }
-            bool flag2 = tableDefineService != null;
-            if (flag2)
+            if (tableDefineService != null)
             {
                 FlowDataTable dataSourceSchame = tableDefineService.GetDataSourceSchame(_iWebServerIdentity);
                 FlowDataTable valueTable = xKeyValueCollection.GetTable();
