@@ -100,8 +100,7 @@ namespace XFormDesigner.Framework.UserInterface
             set
             {
                 // A null value or a missing identity is ignored silently, with no rows cleared.
-                bool flag = value == null || _iWebServerIdentity == null;
-                if (!flag)
+                if (value != null && _iWebServerIdentity != null)
                 {
                     AttachTable(_iWebServerIdentity, value);
                 }
@@ -192,7 +191,7 @@ namespace XFormDesigner.Framework.UserInterface
                 foreach (FlowDataColumn flowDataColumn in table.Columns)
                 {
                     DataGridViewRow dataGridViewRow = GetRow(flowDataColumn);
-                    dataGridViewRow.Height = 18;
+                    dataGridViewRow.Height = RowHeight;
                     Rows.Add(dataGridViewRow);
                 }
             }
