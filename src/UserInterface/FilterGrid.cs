@@ -100,31 +100,31 @@ namespace XFormDesigner.Framework.UserInterface
         {
             DataGridViewRow row = new DataGridViewRow();
 
-            string _value = dataCol.FilterValue as string;
+            string storedValue = dataCol.FilterValue as string;
 
             string value;
             string op;
-            if (!string.IsNullOrEmpty(_value))
+            if (!string.IsNullOrEmpty(storedValue))
             {
                 // Only the first '|' splits, so an operator part containing '|' stays whole, but a
                 // value containing '|' is cut at that point.
-                int indexOfSplit = _value.IndexOf('|');
+                int indexOfSplit = storedValue.IndexOf('|');
                 if (indexOfSplit != -1)
                 {
-                    value = _value.Substring(0, indexOfSplit).Trim();
-                    op = _value.Substring(indexOfSplit + 1).Trim();
+                    value = storedValue.Substring(0, indexOfSplit).Trim();
+                    op = storedValue.Substring(indexOfSplit + 1).Trim();
                 }
                 else
                 {
                     // Without a separator the value is kept untrimmed, unlike the split case.
-                    value = _value;
+                    value = storedValue;
                     op = "=";
                 }
             }
             else
             {
                 // A null or empty stored value stays as it is, and the operator defaults to "=".
-                value = _value;
+                value = storedValue;
                 op = "=";
             }
 
@@ -155,7 +155,7 @@ namespace XFormDesigner.Framework.UserInterface
             DataGridViewFormFieldCell filterCell = new DataGridViewFormFieldCell(_iWebServerIdentity, true, true);
             filterCell.Value = value;
             row.Cells.Add(filterCell);
-            row.Height = 18;
+            row.Height = RowHeight;
 
             return row;
         }
@@ -242,19 +242,15 @@ namespace XFormDesigner.Framework.UserInterface
             FlowDataColumn dataCol = new FlowDataColumn();
             string colName = this[0, index].Value as string;
             dataCol.ColumnName = colName;
-            object filterCell = this[3, index];
             // The filter cell is cast as a text box cell, so this assumes
             // DataGridViewFormFieldCell derives from it; otherwise the next line throws.
-            DataGridViewTextBoxCell filterCell2 = filterCell as DataGridViewTextBoxCell;
-            dataCol.FilterValue = filterCell2.Value as string;
-            bool visible = _colOp.Visible;
-            if (visible)
+            DataGridViewTextBoxCell filterCell = this[3, index] as DataGridViewTextBoxCell;
+            dataCol.FilterValue = filterCell.Value as string;
+            if (_colOp.Visible)
             {
-               object opCell = this[2, index];
-               DataGridViewComboBoxCell opCell2 = opCell as DataGridViewComboBoxCell;
-                string op = opCell2.Value as string;
-                bool flag = !string.IsNullOrEmpty((dataCol.FilterValue as string)) && !string.IsNullOrEmpty(op) && op != "=";
-                if (flag)
+                DataGridViewComboBoxCell opCell = this[2, index] as DataGridViewComboBoxCell;
+                string op = opCell.Value as string;
+                if (!string.IsNullOrEmpty(dataCol.FilterValue as string) && !string.IsNullOrEmpty(op) && op != "=")
                 {
                     dataCol.FilterValue = dataCol.FilterValue + "|" + op;
                 }
@@ -284,8 +280,7 @@ namespace XFormDesigner.Framework.UserInterface
                 foreach (FlowDataColumn column in table.Columns)
                 {
                     string filterValue = column.FilterValue as string;
-                    bool flag = !string.IsNullOrEmpty(filterValue);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(filterValue))
                     {
                         xKeyValueCollection.Add(column.ColumnName, filterValue);
                     }
@@ -310,8 +305,7 @@ namespace XFormDesigner.Framework.UserInterface
             XKeyValueCollection xKeyValueCollection = new XKeyValueCollection(value, XKeyValueCollection.FilterEleSplit, XKeyValueCollection.MapEquSplit);
             ITableNameService tableNameService = service as ITableNameService;
             ITableDefineService tableDefineService = service as ITableDefineService;
-            bool flag = tableNameService != null;
-            if (flag)
+            if (tableNameService != null)
             {
                 base.DataSourceName = tableNameService.DataSourceName;
                 base.TableName = tableNameService.TableName;
@@ -322,8 +316,7 @@ namespace XFormDesigner.Framework.UserInterface
             }
             else
             {
-                bool flag2 = tableDefineService != null;
-                if (flag2)
+                if (tableDefineService != null)
                 {
                     FlowDataTable dataSourceParams = tableDefineService.GetDataSourceParams(base._iWebServerIdentity);
                     FlowDataTable valueTable = xKeyValueCollection.GetTable();
