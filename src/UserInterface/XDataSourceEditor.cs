@@ -17,11 +17,9 @@ namespace XFormDesigner.Framework.UserInterface
     {
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider serviceProvider, object value)
         {
-            object service = serviceProvider.GetService(typeof(IXFormDesignerWebServerIdentity));
-            IXFormDesignerWebServerIdentity iXFormDesignerWebServerIdentity = (IXFormDesignerWebServerIdentity)service;
-            bool flag = iXFormDesignerWebServerIdentity == null;
+            IXFormDesignerWebServerIdentity iXFormDesignerWebServerIdentity = (IXFormDesignerWebServerIdentity)serviceProvider.GetService(typeof(IXFormDesignerWebServerIdentity));
             object result;
-            if (flag)
+            if (iXFormDesignerWebServerIdentity == null)
             {
                 // Without a designer identity service the value is returned unchanged, and no
                 // dialog is shown.
@@ -31,12 +29,10 @@ namespace XFormDesigner.Framework.UserInterface
             {
                 XDataSource dataSource = value as XDataSource;
                 XDataSourceDlg xDataSourceDlg = new XDataSourceDlg(iXFormDesignerWebServerIdentity, dataSource);
-                object service2 = serviceProvider.GetService(typeof(IUIService));
-                IUIService iUIService = (IUIService)service2;
+                IUIService iUIService = (IUIService)serviceProvider.GetService(typeof(IUIService));
                 // Cancelling returns the original value, and OK returns the dialog's result. The
                 // UI service is assumed present here, so a missing one throws.
-                bool flag2 = iUIService.ShowDialog(xDataSourceDlg) == DialogResult.OK;
-                if (flag2)
+                if (iUIService.ShowDialog(xDataSourceDlg) == DialogResult.OK)
                 {
                     dataSource = xDataSourceDlg.Value;
 
