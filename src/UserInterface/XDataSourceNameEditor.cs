@@ -37,17 +37,17 @@ namespace XFormDesigner.Framework.UserInterface
             {
                 lb.Items.Add(s);
             }
-            int c = lb.Items.Count;
+            int visibleRows = lb.Items.Count;
             // The list shows at most 10 rows and scrolls beyond that. For example, 25 names with
             // an ItemHeight of 13 give a height of 130.
-            if (c > 10)
+            if (visibleRows > 10)
             {
-                c = 10;
+                visibleRows = 10;
             }
             // Setting Text preselects the matching item, if there is one, before the handler is
             // attached, so the preselection does not close the list.
             lb.Text = value as string;
-            lb.Height = c * lb.ItemHeight;
+            lb.Height = visibleRows * lb.ItemHeight;
             lb.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
 
 

@@ -40,16 +40,16 @@ namespace XFormDesigner.Framework.UserInterface
             {
                 lb.Items.Add(s);
             }
-            int c = lb.Items.Count;
+            int visibleRows = lb.Items.Count;
             // The list is limited to 10 visible rows. For example, 12 objects show 10 rows with a
             // scroll bar.
-            if (c > 10)
+            if (visibleRows > 10)
             {
-                c = 10;
+                visibleRows = 10;
             }
             // The current object name is preselected before the handler is hooked up.
             lb.Text = value as string;
-            lb.Height = c * lb.ItemHeight;
+            lb.Height = visibleRows * lb.ItemHeight;
             lb.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
 
 

@@ -58,17 +58,17 @@ namespace XFormDesigner.Framework.UserInterface
                 lb.Items.Add(fdc.ColumnName);
 			}
 
-            int c = lb.Items.Count;
+            int visibleRows = lb.Items.Count;
             // The list shows at most 10 rows. For example, 3 columns give 3 rows and 50 columns
             // give 10.
-            if (c > 10)
+            if (visibleRows > 10)
             {
-                c = 10;
+                visibleRows = 10;
             }
             // Preselects the existing column name, when it is in the list, before the handler is
             // attached.
             lb.Text = value as string;
-            lb.Height = c * lb.ItemHeight;
+            lb.Height = visibleRows * lb.ItemHeight;
             lb.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
 
 

@@ -41,17 +41,17 @@ namespace XFormDesigner.Framework.UserInterface
             {
                 lb.Items.Add(s);
             }
-            int c = lb.Items.Count;
+            int visibleRows = lb.Items.Count;
             // The visible rows are capped at 10. For example, 4 procedures give 4 rows and 40 give
             // 10 rows plus scrolling.
-            if (c > 10)
+            if (visibleRows > 10)
             {
-                c = 10;
+                visibleRows = 10;
             }
             // The current procedure is preselected before the handler is attached, so the list
             // does not close at once.
             lb.Text = value as string;
-            lb.Height = c * lb.ItemHeight;
+            lb.Height = visibleRows * lb.ItemHeight;
             lb.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
 
 

@@ -49,15 +49,15 @@ namespace XFormDesigner.Framework.UserInterface
             }
 
             // The list shows at most 10 rows and scrolls beyond that.
-            int c = lb.Items.Count;
-            if (c > 10)
+            int visibleRows = lb.Items.Count;
+            if (visibleRows > 10)
             {
-                c = 10;
+                visibleRows = 10;
             }
             // Preselects the current name before the handler is attached, so the preselection
             // does not close the list.
             lb.Text = value as string;
-            lb.Height = c * lb.ItemHeight;
+            lb.Height = visibleRows * lb.ItemHeight;
             lb.SelectedIndexChanged += new EventHandler(SelectedIndexChanged);
 
             _uis = (IWindowsFormsEditorService)serviceProvider.GetService(typeof(IWindowsFormsEditorService));
