@@ -243,7 +243,7 @@ namespace XFormDesigner.Framework.UserInterface
             string colName = this[0, index].Value as string;
             dataCol.ColumnName = colName;
             // The filter cell is cast as a text box cell, so this assumes
-            // DataGridViewFormFieldCell derives from it; otherwise the next line throws.
+            // DataGridViewFormFieldCell derives from it; otherwise reading its value throws.
             DataGridViewTextBoxCell filterCell = this[3, index] as DataGridViewTextBoxCell;
             dataCol.FilterValue = filterCell.Value as string;
             if (_colOp.Visible)
