@@ -28,10 +28,6 @@ namespace XFormDesigner.Framework.UserInterface
         /// <returns>获取指定属性编辑后的值</returns>
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider serviceProvider, object value)
         {
-            // retValue is never assigned after this line, so the check for it below never returns
-            // early.
-            object retValue = null;
-
             // 创建显示窗体
             System.Windows.Forms.ListBox lb = new System.Windows.Forms.ListBox();
             lb.BorderStyle = System.Windows.Forms.BorderStyle.None;
@@ -75,11 +71,6 @@ namespace XFormDesigner.Framework.UserInterface
             _uis = (IWindowsFormsEditorService)serviceProvider.GetService(typeof(IWindowsFormsEditorService));
             _uis.DropDownControl(lb);
 
-            // Always skipped, because retValue is still null.
-            if (retValue != null)
-            {
-                return retValue;
-            }
             // When the list is dismissed, the incoming value is kept.
             if (lb.SelectedIndex == -1)
             {
