@@ -170,7 +170,6 @@ namespace XFormDesigner.Framework.UserInterface
         /// </summary>
         protected virtual void DrawComboButton(Graphics gs, Rectangle rc, ButtonState state)
         {
-            Bitmap bmpSearch = _bmpSearch;
             if (state != ButtonState.Normal)
             {
                 rc.Offset(2, 2);
@@ -179,7 +178,7 @@ namespace XFormDesigner.Framework.UserInterface
             {
                 rc.Offset(1, 1);
             }
-            gs.DrawImage(bmpSearch, rc);
+            gs.DrawImage(_bmpSearch, rc);
         }
 
         /// <summary>
