@@ -65,7 +65,7 @@ namespace XFormDesigner.Framework.UserInterface
             }
 
             string prefix = _edtExpress.Text.Substring(0, _edtExpress.SelectionStart);
-            string text = _edtExpress.Text.Substring(_edtExpress.SelectionStart, _edtExpress.SelectionLength);
+            string selectedText = _edtExpress.Text.Substring(_edtExpress.SelectionStart, _edtExpress.SelectionLength);
             string suffix = _edtExpress.Text.Substring(_edtExpress.SelectionStart + _edtExpress.SelectionLength);
 
             string newString, insertString;
@@ -80,7 +80,7 @@ namespace XFormDesigner.Framework.UserInterface
             {
                 // Templates may contain no braces other than {0}, or String.Format throws. Braces
                 // in the selected text are harmless because it is the argument.
-                insertString = String.Format(newText, text);
+                insertString = String.Format(newText, selectedText);
                 newString = prefix + insertString + suffix;
             }
 
@@ -97,7 +97,7 @@ namespace XFormDesigner.Framework.UserInterface
                     int paramIndex = newText.IndexOf("{0}");
                     if (paramIndex != -1)
                     {
-                        _edtExpress.Select(selectIndex + paramIndex, text.Length);
+                        _edtExpress.Select(selectIndex + paramIndex, selectedText.Length);
                     }
                 }
                 else
