@@ -179,32 +179,32 @@ namespace XFormDesigner.Framework.UserInterface
             ReplaceSelection("pow({0},2)", false, true, true);
         }
 
-        private void _btnOp1_Click(object sender, EventArgs e)
+        private void _btnPlus_Click(object sender, EventArgs e)
         {
             ReplaceSelection("+", true, false, false);
         }
 
-        private void _btnOp2_Click(object sender, EventArgs e)
+        private void _btnMinus_Click(object sender, EventArgs e)
         {
             ReplaceSelection("-", true, false, false);
         }
 
-        private void _btnOp3_Click(object sender, EventArgs e)
+        private void _btnMultiply_Click(object sender, EventArgs e)
         {
             ReplaceSelection("*", true, false, false);
         }
 
-        private void _btnOp4_Click(object sender, EventArgs e)
+        private void _btnDivide_Click(object sender, EventArgs e)
         {
             ReplaceSelection("/", true, false, false);
         }
 
-        private void _btnKL_Click(object sender, EventArgs e)
+        private void _btnLeftParen_Click(object sender, EventArgs e)
         {
             ReplaceSelection("(", true, false, false);
         }
 
-        private void _btnKR_Click(object sender, EventArgs e)
+        private void _btnRightParen_Click(object sender, EventArgs e)
         {
             ReplaceSelection(")", true, false, false);
         }
@@ -282,8 +282,8 @@ namespace XFormDesigner.Framework.UserInterface
             this._btnPow2 = new System.Windows.Forms.Button();
             this._btnPow3 = new System.Windows.Forms.Button();
             this._btnPowY = new System.Windows.Forms.Button();
-            this._btnKL = new System.Windows.Forms.Button();
-            this._btnKR = new System.Windows.Forms.Button();
+            this._btnLeftParen = new System.Windows.Forms.Button();
+            this._btnRightParen = new System.Windows.Forms.Button();
             this._btnCos = new System.Windows.Forms.Button();
             this._btnTan = new System.Windows.Forms.Button();
             this._btnLog = new System.Windows.Forms.Button();
@@ -294,10 +294,10 @@ namespace XFormDesigner.Framework.UserInterface
             this._btnAvg = new System.Windows.Forms.Button();
             this._btnAddFormField = new System.Windows.Forms.Button();
             this._btnSum = new System.Windows.Forms.Button();
-            this._btnOp4 = new System.Windows.Forms.Button();
-            this._btnOp3 = new System.Windows.Forms.Button();
-            this._btnOp2 = new System.Windows.Forms.Button();
-            this._btnOp1 = new System.Windows.Forms.Button();
+            this._btnDivide = new System.Windows.Forms.Button();
+            this._btnMultiply = new System.Windows.Forms.Button();
+            this._btnMinus = new System.Windows.Forms.Button();
+            this._btnPlus = new System.Windows.Forms.Button();
             this._pnlBottom = new System.Windows.Forms.Panel();
             this._btnCancel = new System.Windows.Forms.Button();
             this._btnOK = new System.Windows.Forms.Button();
@@ -338,8 +338,8 @@ namespace XFormDesigner.Framework.UserInterface
             this.panel2.Controls.Add(this._btnPow2);
             this.panel2.Controls.Add(this._btnPow3);
             this.panel2.Controls.Add(this._btnPowY);
-            this.panel2.Controls.Add(this._btnKL);
-            this.panel2.Controls.Add(this._btnKR);
+            this.panel2.Controls.Add(this._btnLeftParen);
+            this.panel2.Controls.Add(this._btnRightParen);
             this.panel2.Controls.Add(this._btnCos);
             this.panel2.Controls.Add(this._btnTan);
             this.panel2.Controls.Add(this._btnLog);
@@ -350,10 +350,10 @@ namespace XFormDesigner.Framework.UserInterface
             this.panel2.Controls.Add(this._btnAvg);
             this.panel2.Controls.Add(this._btnAddFormField);
             this.panel2.Controls.Add(this._btnSum);
-            this.panel2.Controls.Add(this._btnOp4);
-            this.panel2.Controls.Add(this._btnOp3);
-            this.panel2.Controls.Add(this._btnOp2);
-            this.panel2.Controls.Add(this._btnOp1);
+            this.panel2.Controls.Add(this._btnDivide);
+            this.panel2.Controls.Add(this._btnMultiply);
+            this.panel2.Controls.Add(this._btnMinus);
+            this.panel2.Controls.Add(this._btnPlus);
             this.panel2.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.panel2.Location = new System.Drawing.Point(8, 111);
             this.panel2.Name = "panel2";
@@ -405,29 +405,29 @@ namespace XFormDesigner.Framework.UserInterface
             this._btnPowY.UseVisualStyleBackColor = true;
             this._btnPowY.Click += new System.EventHandler(this._btnPowY_Click);
             // 
-            // _btnKL
+            // _btnLeftParen
             // 
-            this._btnKL.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this._btnKL.ForeColor = System.Drawing.SystemColors.HotTrack;
-            this._btnKL.Location = new System.Drawing.Point(286, 39);
-            this._btnKL.Name = "_btnKL";
-            this._btnKL.Size = new System.Drawing.Size(36, 27);
-            this._btnKL.TabIndex = 16;
-            this._btnKL.Text = "(";
-            this._btnKL.UseVisualStyleBackColor = true;
-            this._btnKL.Click += new System.EventHandler(this._btnKL_Click);
+            this._btnLeftParen.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
+            this._btnLeftParen.ForeColor = System.Drawing.SystemColors.HotTrack;
+            this._btnLeftParen.Location = new System.Drawing.Point(286, 39);
+            this._btnLeftParen.Name = "_btnLeftParen";
+            this._btnLeftParen.Size = new System.Drawing.Size(36, 27);
+            this._btnLeftParen.TabIndex = 16;
+            this._btnLeftParen.Text = "(";
+            this._btnLeftParen.UseVisualStyleBackColor = true;
+            this._btnLeftParen.Click += new System.EventHandler(this._btnLeftParen_Click);
             // 
-            // _btnKR
+            // _btnRightParen
             // 
-            this._btnKR.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this._btnKR.ForeColor = System.Drawing.SystemColors.HotTrack;
-            this._btnKR.Location = new System.Drawing.Point(370, 39);
-            this._btnKR.Name = "_btnKR";
-            this._btnKR.Size = new System.Drawing.Size(36, 27);
-            this._btnKR.TabIndex = 15;
-            this._btnKR.Text = ")";
-            this._btnKR.UseVisualStyleBackColor = true;
-            this._btnKR.Click += new System.EventHandler(this._btnKR_Click);
+            this._btnRightParen.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
+            this._btnRightParen.ForeColor = System.Drawing.SystemColors.HotTrack;
+            this._btnRightParen.Location = new System.Drawing.Point(370, 39);
+            this._btnRightParen.Name = "_btnRightParen";
+            this._btnRightParen.Size = new System.Drawing.Size(36, 27);
+            this._btnRightParen.TabIndex = 15;
+            this._btnRightParen.Text = ")";
+            this._btnRightParen.UseVisualStyleBackColor = true;
+            this._btnRightParen.Click += new System.EventHandler(this._btnRightParen_Click);
             // 
             // _btnCos
             // 
@@ -540,53 +540,53 @@ namespace XFormDesigner.Framework.UserInterface
             this._btnSum.UseVisualStyleBackColor = true;
             this._btnSum.Click += new System.EventHandler(this._btnSum_Click);
             // 
-            // _btnOp4
+            // _btnDivide
             // 
-            this._btnOp4.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this._btnOp4.ForeColor = System.Drawing.SystemColors.HotTrack;
-            this._btnOp4.Location = new System.Drawing.Point(370, 6);
-            this._btnOp4.Name = "_btnOp4";
-            this._btnOp4.Size = new System.Drawing.Size(36, 27);
-            this._btnOp4.TabIndex = 3;
-            this._btnOp4.Text = "/";
-            this._btnOp4.UseVisualStyleBackColor = true;
-            this._btnOp4.Click += new System.EventHandler(this._btnOp4_Click);
+            this._btnDivide.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
+            this._btnDivide.ForeColor = System.Drawing.SystemColors.HotTrack;
+            this._btnDivide.Location = new System.Drawing.Point(370, 6);
+            this._btnDivide.Name = "_btnDivide";
+            this._btnDivide.Size = new System.Drawing.Size(36, 27);
+            this._btnDivide.TabIndex = 3;
+            this._btnDivide.Text = "/";
+            this._btnDivide.UseVisualStyleBackColor = true;
+            this._btnDivide.Click += new System.EventHandler(this._btnDivide_Click);
             // 
-            // _btnOp3
+            // _btnMultiply
             // 
-            this._btnOp3.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this._btnOp3.ForeColor = System.Drawing.SystemColors.HotTrack;
-            this._btnOp3.Location = new System.Drawing.Point(328, 6);
-            this._btnOp3.Name = "_btnOp3";
-            this._btnOp3.Size = new System.Drawing.Size(36, 27);
-            this._btnOp3.TabIndex = 2;
-            this._btnOp3.Text = "*";
-            this._btnOp3.UseVisualStyleBackColor = true;
-            this._btnOp3.Click += new System.EventHandler(this._btnOp3_Click);
+            this._btnMultiply.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
+            this._btnMultiply.ForeColor = System.Drawing.SystemColors.HotTrack;
+            this._btnMultiply.Location = new System.Drawing.Point(328, 6);
+            this._btnMultiply.Name = "_btnMultiply";
+            this._btnMultiply.Size = new System.Drawing.Size(36, 27);
+            this._btnMultiply.TabIndex = 2;
+            this._btnMultiply.Text = "*";
+            this._btnMultiply.UseVisualStyleBackColor = true;
+            this._btnMultiply.Click += new System.EventHandler(this._btnMultiply_Click);
             // 
-            // _btnOp2
+            // _btnMinus
             // 
-            this._btnOp2.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this._btnOp2.ForeColor = System.Drawing.SystemColors.HotTrack;
-            this._btnOp2.Location = new System.Drawing.Point(286, 6);
-            this._btnOp2.Name = "_btnOp2";
-            this._btnOp2.Size = new System.Drawing.Size(36, 27);
-            this._btnOp2.TabIndex = 1;
-            this._btnOp2.Text = "-";
-            this._btnOp2.UseVisualStyleBackColor = true;
-            this._btnOp2.Click += new System.EventHandler(this._btnOp2_Click);
+            this._btnMinus.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
+            this._btnMinus.ForeColor = System.Drawing.SystemColors.HotTrack;
+            this._btnMinus.Location = new System.Drawing.Point(286, 6);
+            this._btnMinus.Name = "_btnMinus";
+            this._btnMinus.Size = new System.Drawing.Size(36, 27);
+            this._btnMinus.TabIndex = 1;
+            this._btnMinus.Text = "-";
+            this._btnMinus.UseVisualStyleBackColor = true;
+            this._btnMinus.Click += new System.EventHandler(this._btnMinus_Click);
             // 
-            // _btnOp1
+            // _btnPlus
             // 
-            this._btnOp1.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this._btnOp1.ForeColor = System.Drawing.SystemColors.HotTrack;
-            this._btnOp1.Location = new System.Drawing.Point(244, 6);
-            this._btnOp1.Name = "_btnOp1";
-            this._btnOp1.Size = new System.Drawing.Size(36, 27);
-            this._btnOp1.TabIndex = 0;
-            this._btnOp1.Text = "+";
-            this._btnOp1.UseVisualStyleBackColor = true;
-            this._btnOp1.Click += new System.EventHandler(this._btnOp1_Click);
+            this._btnPlus.Anchor = (System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
+            this._btnPlus.ForeColor = System.Drawing.SystemColors.HotTrack;
+            this._btnPlus.Location = new System.Drawing.Point(244, 6);
+            this._btnPlus.Name = "_btnPlus";
+            this._btnPlus.Size = new System.Drawing.Size(36, 27);
+            this._btnPlus.TabIndex = 0;
+            this._btnPlus.Text = "+";
+            this._btnPlus.UseVisualStyleBackColor = true;
+            this._btnPlus.Click += new System.EventHandler(this._btnPlus_Click);
             // 
             // _pnlBottom
             // 
@@ -656,20 +656,20 @@ namespace XFormDesigner.Framework.UserInterface
         private System.Windows.Forms.Label _labTitle;
         private System.Windows.Forms.TextBox _edtExpress;
         private System.Windows.Forms.Panel panel2;
-        private Button _btnOp1;
+        private Button _btnPlus;
         private Button _btnMin;
         private Button _btnAvg;
         private Button _btnAddFormField;
         private Button _btnSum;
-        private Button _btnOp4;
-        private Button _btnOp3;
-        private Button _btnOp2;
+        private Button _btnDivide;
+        private Button _btnMultiply;
+        private Button _btnMinus;
         private Button _btnMax;
         private Button _btnPow2;
         private Button _btnPow3;
         private Button _btnPowY;
-        private Button _btnKL;
-        private Button _btnKR;
+        private Button _btnLeftParen;
+        private Button _btnRightParen;
         private Button _btnCos;
         private Button _btnTan;
         private Button _btnLog;
