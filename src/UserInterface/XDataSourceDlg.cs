@@ -243,7 +243,7 @@ namespace XFormDesigner.Framework.UserInterface
 					// filter rows, and any other table is attached with no filter.
 					if(string.Compare(_cmbTable.Text, _gridTableFilter.TableName, true) != 0)
 					{
-						_gridTableFilter.AttachTable(_iWebServerIdentity, _cmbTable.Text, (FlowDataTable)null);
+						_gridTableFilter.AttachTable(_iWebServerIdentity, _cmbTable.Text, null);
 					}
 				}
 			}
