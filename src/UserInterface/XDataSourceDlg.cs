@@ -39,7 +39,7 @@ namespace XFormDesigner.Framework.UserInterface
 		private System.Windows.Forms.Label _labProcedure;
 		private FilterGrid _gridESBParams;
 		private System.Windows.Forms.Panel panel5;
-		private System.Windows.Forms.Label _esbParams;
+		private System.Windows.Forms.Label _labESBParams;
 		private System.Windows.Forms.ComboBox _cmbESB;
 		private System.Windows.Forms.Label _labESB;
 		/// <summary> 
@@ -73,7 +73,7 @@ namespace XFormDesigner.Framework.UserInterface
 			_tabESB.Text = strTable["XFormDesigner.XDataSourceDlg.Tab.ESB"];
 			_labProcedureParams.Text = strTable["XFormDesigner.XDataSourceDlg.Procedure.Params"];
 			_labProcedure.Text = strTable["XFormDesigner.XDataSourceDlg.Procedure.Procedure"];
-			_esbParams.Text = strTable["XFormDesigner.XDataSourceDlg.ESB.Params"];
+			_labESBParams.Text = strTable["XFormDesigner.XDataSourceDlg.ESB.Params"];
 			_labESB.Text = strTable["XFormDesigner.XDataSourceDlg.ESB.Object"];
 			_chkPreventCache.Text = strTable["XFormDesigner.XDataSourceDlg.DisableCache"];
 			// If any server call fails, the error is reported and the dialog still opens with
@@ -381,7 +381,7 @@ namespace XFormDesigner.Framework.UserInterface
 			_tabESB = new System.Windows.Forms.TabPage();
 			_gridESBParams = new XFormDesigner.Framework.UserInterface.FilterGrid();
 			panel5 = new System.Windows.Forms.Panel();
-			_esbParams = new System.Windows.Forms.Label();
+			_labESBParams = new System.Windows.Forms.Label();
 			_cmbESB = new System.Windows.Forms.ComboBox();
 			_labESB = new System.Windows.Forms.Label();
 			panel4 = new System.Windows.Forms.Panel();
@@ -697,7 +697,7 @@ namespace XFormDesigner.Framework.UserInterface
 			// 
 			// panel5
 			// 
-			this.panel5.Controls.Add(this._esbParams);
+			this.panel5.Controls.Add(this._labESBParams);
 			this.panel5.Controls.Add(this._cmbESB);
 			this.panel5.Controls.Add(this._labESB);
 			this.panel5.Dock = System.Windows.Forms.DockStyle.Top;
@@ -706,14 +706,14 @@ namespace XFormDesigner.Framework.UserInterface
 			this.panel5.Size = new System.Drawing.Size(639, 42);
 			this.panel5.TabIndex = 3;
 			// 
-			// _esbParams
+			// _labESBParams
 			// 
-			this._esbParams.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this._esbParams.Location = new System.Drawing.Point(-2, 25);
-			this._esbParams.Name = "_esbParams";
-			this._esbParams.Size = new System.Drawing.Size(437, 13);
-			this._esbParams.TabIndex = 6;
-			this._esbParams.Text = "Params:";
+			this._labESBParams.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this._labESBParams.Location = new System.Drawing.Point(-2, 25);
+			this._labESBParams.Name = "_labESBParams";
+			this._labESBParams.Size = new System.Drawing.Size(437, 13);
+			this._labESBParams.TabIndex = 6;
+			this._labESBParams.Text = "Params:";
 			// 
 			// _cmbESB
 			// 
