@@ -418,18 +418,18 @@ namespace XFormDesigner.Framework.Web.UI
         /// </summary>
         protected override void Render(HtmlTextWriter writer)
         {
-            Panel render = new Panel();
+            Panel cnt = new Panel();
 
-            render.CssClass = "yz-xform-field-cnt yz-xform-input-cnt yz-xform-textbox-cnt";
+            cnt.CssClass = "yz-xform-field-cnt yz-xform-input-cnt yz-xform-textbox-cnt";
             if (TextMode == TextBoxMode.MultiLine)
-                render.CssClass += " yz-xform-textarea-cnt";
+                cnt.CssClass += " yz-xform-textarea-cnt";
             if (TextMode == TextBoxMode.Password)
-                render.CssClass += " yz-xform-password-cnt";
+                cnt.CssClass += " yz-xform-password-cnt";
 
-            render.Attributes.Add("XClass", "JalvaRen.Forms.Field.TextBox");
+            cnt.Attributes.Add("XClass", "JalvaRen.Forms.Field.TextBox");
 
             Panel wrap = new Panel();
-            render.Controls.Add(wrap);
+            cnt.Controls.Add(wrap);
             wrap.CssClass = "yz-xform-field-wrap";
 
             Panel split = new Panel();
@@ -478,54 +478,54 @@ namespace XFormDesigner.Framework.Web.UI
 
             // The container takes this control's UniqueID, so client script finds the field under
             // the server control's name.
-            render.ID = UniqueID;
+            cnt.ID = UniqueID;
 
             if (!String.IsNullOrEmpty(XDataBind))
-                render.Attributes.Add("XDataBind", XDataBind);
+                cnt.Attributes.Add("XDataBind", XDataBind);
 
             if (!String.IsNullOrEmpty(Format))
-                render.Attributes.Add("Format", Format);
+                cnt.Attributes.Add("Format", Format);
 
             if (TextAlign != YZTextAlign.Left)
                 tbDisplay.Style.Add(HtmlTextWriterStyle.TextAlign, TextAlign.ToString());
 
             if (!String.IsNullOrEmpty(Express))
-                render.Attributes.Add("Express", Express);
+                cnt.Attributes.Add("Express", Express);
 
             if (ValueToDisplayText.IsValid)
-                render.Attributes.Add("ValueToDisplayText", ValueToDisplayText.ToString());
+                cnt.Attributes.Add("ValueToDisplayText", ValueToDisplayText.ToString());
 
             if (!String.IsNullOrEmpty(DataMap))
-                render.Attributes.Add("DataMap", DataMap);
+                cnt.Attributes.Add("DataMap", DataMap);
 
             if (!String.IsNullOrEmpty(DisableExpress))
-                render.Attributes.Add("DisableExpress", DisableExpress);
+                cnt.Attributes.Add("DisableExpress", DisableExpress);
 
             if (!String.IsNullOrEmpty(DisableCssClass))
-                render.Attributes.Add("DisableCssClass", DisableCssClass);
+                cnt.Attributes.Add("DisableCssClass", DisableCssClass);
 
-            render.Attributes.Add("DisableBehavior", DisableBehavior.ToString());
+            cnt.Attributes.Add("DisableBehavior", DisableBehavior.ToString());
 
             if (!String.IsNullOrEmpty(HiddenExpress))
-                render.Attributes.Add("HiddenExpress", HiddenExpress);
+                cnt.Attributes.Add("HiddenExpress", HiddenExpress);
 
             // MaxLength, Min and Max are always emitted, even at their default of 0.
-            render.Attributes.Add("MaxLength", MaxLength.ToString());
+            cnt.Attributes.Add("MaxLength", MaxLength.ToString());
 
-            render.Attributes.Add("Min", Min.ToString());
-            render.Attributes.Add("Max", Max.ToString());
+            cnt.Attributes.Add("Min", Min.ToString());
+            cnt.Attributes.Add("Max", Max.ToString());
 
             if (!PrintOut)
-                render.CssClass += " yz-xform-field-notprint";
+                cnt.CssClass += " yz-xform-field-notprint";
 
-            render.Height = Height;
+            cnt.Height = Height;
             if (TextMode == TextBoxMode.MultiLine)
             {
                 if (Height.IsEmpty)
                     tbDisplay.Style[HtmlTextWriterStyle.Height] = "auto";
             }
 
-            render.Width = Width;
+            cnt.Width = Width;
             tbDisplay.Wrap = Wrap;
 
             tbDisplay.AccessKey = AccessKey;
@@ -541,7 +541,7 @@ namespace XFormDesigner.Framework.Web.UI
                 tb.Columns = Columns;
 
             if (!String.IsNullOrEmpty(CssClass))
-                render.CssClass += " " + CssClass;
+                cnt.CssClass += " " + CssClass;
 
             tbDisplay.Font.CopyFrom(this.Font);
             tbDisplay.ForeColor = this.ForeColor;
@@ -565,23 +565,23 @@ namespace XFormDesigner.Framework.Web.UI
             {
                 if (DisableBehavior == Framework.DisableBehavior.ReadOnly)
                 {
-                    render.CssClass += " " + (String.IsNullOrEmpty(DisableCssClass) ? "yz-xform-field-readonly" : DisableCssClass);
+                    cnt.CssClass += " " + (String.IsNullOrEmpty(DisableCssClass) ? "yz-xform-field-readonly" : DisableCssClass);
                     tbDisplay.ReadOnly = true;
                 }
                 else
                 {
-                    render.CssClass += " " + (String.IsNullOrEmpty(DisableCssClass) ? "yz-xform-field-disabled" : DisableCssClass);
+                    cnt.CssClass += " " + (String.IsNullOrEmpty(DisableCssClass) ? "yz-xform-field-disabled" : DisableCssClass);
                     tbDisplay.Enabled = false;
                 }
             }
             else if (ReadOnly == true)
             {
-                render.CssClass += " " + (String.IsNullOrEmpty(DisableCssClass) ? "yz-xform-field-readonly" : DisableCssClass);
+                cnt.CssClass += " " + (String.IsNullOrEmpty(DisableCssClass) ? "yz-xform-field-readonly" : DisableCssClass);
                 tbDisplay.ReadOnly = true;
             }
 
             tbDisplay.Rows = Rows;
-            render.SkinID = SkinID;
+            cnt.SkinID = SkinID;
             tb.TextMode = TextMode;
             tbDisplay.TextMode = TextMode;
             if (TextMode == TextBoxMode.MultiLine)
@@ -590,8 +590,8 @@ namespace XFormDesigner.Framework.Web.UI
             if (TextMode == TextBoxMode.Password)
                 tbDisplay.CssClass += " yz-xform-field-ele-password";
 
-            render.ToolTip = ToolTip;
-            render.Visible = Visible;
+            cnt.ToolTip = ToolTip;
+            cnt.Visible = Visible;
 
             // Standard, padding and margin styles go on the bordered wrap panel; all other styles
             // go on the outer container.
@@ -601,7 +601,7 @@ namespace XFormDesigner.Framework.Web.UI
                 if (type == StyleType.Standard || type == StyleType.Padding || type == StyleType.Margin)
                     wrap.Style.Add(s, Style[s]);
                 else
-                    render.Style.Add(s, Style[s]);
+                    cnt.Style.Add(s, Style[s]);
             }
 
             foreach (string s in Attributes.Keys)
@@ -611,7 +611,7 @@ namespace XFormDesigner.Framework.Web.UI
                 if (String.Compare(s, "style", true) == 0)
                     continue;
 
-                render.Attributes.Add(s, Attributes[s]);
+                cnt.Attributes.Add(s, Attributes[s]);
             }
 
             // In the designer a hidden input still shows, marked with a dotted border; at run time
@@ -623,10 +623,10 @@ namespace XFormDesigner.Framework.Web.UI
                     wrap.Style.Add("border-style", "dotted");
                 }
                 else
-                    render.Style.Add(HtmlTextWriterStyle.Display, "none");
+                    cnt.Style.Add(HtmlTextWriterStyle.Display, "none");
             }
 
-            render.RenderControl(writer);
+            cnt.RenderControl(writer);
         }
 
         protected override bool LoadPostData(string postDataKey, NameValueCollection postCollection)
@@ -635,9 +635,7 @@ namespace XFormDesigner.Framework.Web.UI
             // post is always reported as changed.
             if (!this.HiddenInput && ValueToDisplayText.IsValid)
             {
-                string v = postCollection[this.UniqueID];
-                
-                Text = v;
+                Text = postCollection[this.UniqueID];
 
                 return true;
             }
