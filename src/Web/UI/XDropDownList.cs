@@ -347,9 +347,9 @@ namespace XFormDesigner.Framework.Web.UI
             fieldValueAssister.Text = "<i class=\"yz-xform-field-ele-assist\"></i>";
 
             //DropDownList
-            DropDownList AutoListBox = new DropDownList();
-            fieldwrap2.Controls.Add(AutoListBox);
-            AutoListBox.CssClass = "yz-xform-field-ele yz-xform-field-ele-trans yz-xform-field-ele-input yz-xform-field-ele-select";
+            DropDownList innerList = new DropDownList();
+            fieldwrap2.Controls.Add(innerList);
+            innerList.CssClass = "yz-xform-field-ele yz-xform-field-ele-trans yz-xform-field-ele-input yz-xform-field-ele-select";
 
             //properties
 
@@ -394,14 +394,14 @@ namespace XFormDesigner.Framework.Web.UI
             fieldCnt.Height = Height;
             fieldCnt.Width = Width;
 
-            AutoListBox.AppendDataBoundItems = AppendDataBoundItems;
-            AutoListBox.CausesValidation = CausesValidation;
+            innerList.AppendDataBoundItems = AppendDataBoundItems;
+            innerList.CausesValidation = CausesValidation;
             fieldCnt.ClientIDMode = ClientIDMode;
 
             if (!Enabled)
             {
                 fieldCnt.CssClass += " yz-xform-field-disabled";
-                AutoListBox.Enabled = false;
+                innerList.Enabled = false;
             }
 
             fieldCnt.EnableTheming = EnableTheming;
@@ -409,17 +409,17 @@ namespace XFormDesigner.Framework.Web.UI
             fieldCnt.ToolTip = ToolTip;
             fieldCnt.Visible = Visible;
 
-            AutoListBox.AccessKey = AccessKey;
-            AutoListBox.TabIndex = TabIndex;
+            innerList.AccessKey = AccessKey;
+            innerList.TabIndex = TabIndex;
 
-            AutoListBox.DataMember = DataMember;
+            innerList.DataMember = DataMember;
             // These data settings are copied but DataBind is never called on the inner list here.
             // Its items come from the Items copied below.
-            AutoListBox.DataSource = DataSource;
-            AutoListBox.DataSourceID = DataSourceID;
-            AutoListBox.DataTextField = DataTextField;
-            AutoListBox.DataTextFormatString = DataTextFormatString;
-            AutoListBox.DataValueField = DataValueField;
+            innerList.DataSource = DataSource;
+            innerList.DataSourceID = DataSourceID;
+            innerList.DataTextField = DataTextField;
+            innerList.DataTextFormatString = DataTextFormatString;
+            innerList.DataValueField = DataValueField;
 
             fieldDivWrap.BackColor = BackColor;
             fieldDivWrap.BorderColor = BorderColor;
@@ -429,35 +429,35 @@ namespace XFormDesigner.Framework.Web.UI
             if (!string.IsNullOrEmpty(CssClass))
                 fieldCnt.CssClass = fieldCnt.CssClass + " " + CssClass;
 
-            AutoListBox.Font.CopyFrom(Font);
-            AutoListBox.ForeColor = ForeColor;
+            innerList.Font.CopyFrom(Font);
+            innerList.ForeColor = ForeColor;
             // Read before Text, whose getter selects the first item when none is selected.
             bool itemSelected = false;
             foreach (ListItem li in Items)
                 itemSelected |= li.Selected;
             // Text is applied before any items are added to the inner list.
-            AutoListBox.Text = Text;
+            innerList.Text = Text;
 
-            ListItem item = null;
+            ListItem promptItem = null;
             if (!string.IsNullOrEmpty(PromptText))
             {
                 // The prompt item has an empty value and is always first, ahead of this control's
                 // own items.
-                item = new ListItem(PromptText, string.Empty);
-                AutoListBox.Items.Add(item);
+                promptItem = new ListItem(PromptText, string.Empty);
+                innerList.Items.Add(promptItem);
             }
 
             // The same ListItem objects are shared with the inner list. Selected flags set on them
             // here carry over.
             foreach (ListItem li in Items)
             {
-                AutoListBox.Items.Add(li);
+                innerList.Items.Add(li);
             }
 
             // With a prompt present, the prompt is selected unless one of this control's items
             // already is, as a saved or posted value.
-            if (item != null && !itemSelected)
-                AutoListBox.SelectedIndex = 0;
+            if (promptItem != null && !itemSelected)
+                innerList.SelectedIndex = 0;
 
             // Same split as the date picker. Unknown, padding and margin go to the inner wrap, and
             // the rest go to the root.
