@@ -108,8 +108,8 @@ namespace XFormDesigner.Framework.Web.UI
         {
             get
             {
-                if (ViewState["ValueColumn"] is string ValueColumn)
-                    return ValueColumn;
+                if (ViewState["ValueColumn"] is string valueColumn)
+                    return valueColumn;
                 else
                     return string.Empty;
             }
@@ -126,8 +126,8 @@ namespace XFormDesigner.Framework.Web.UI
         {
             get
             {
-                if (ViewState["DisplayColumn"] is string DisplayColumn)
-                    return DisplayColumn;
+                if (ViewState["DisplayColumn"] is string displayColumn)
+                    return displayColumn;
                 else
                     return string.Empty;
             }
@@ -238,9 +238,9 @@ namespace XFormDesigner.Framework.Web.UI
         {
             get
             {
-                object visible = ViewState["PrintOut"];
+                object printOut = ViewState["PrintOut"];
                 // A missing or non-bool value counts as true, matching DefaultValue(true).
-                return visible is not bool ? true : (bool)visible;
+                return printOut is not bool ? true : (bool)printOut;
             }
             set
             {
@@ -450,26 +450,26 @@ namespace XFormDesigner.Framework.Web.UI
             foreach (ListItem item in this.Items)
                 lst.Items.Add(item);
 
-            foreach (string ele in this.Style.Keys)
+            foreach (string key in this.Style.Keys)
             {
-                StyleType type = Helper.GetStyleType(ele);
+                StyleType type = Helper.GetStyleType(key);
 
                 // Border, padding and margin styles go on the inner wrap, the rest on the outer
                 // container.
                 if (type == StyleType.Border ||
                     type == StyleType.Padding ||
                     type == StyleType.Margin)
-                    wrap.Style.Add(ele, this.Style[ele]);
+                    wrap.Style.Add(key, this.Style[key]);
                 else
-                    cnt.Style.Add(ele, this.Style[ele]);
+                    cnt.Style.Add(key, this.Style[key]);
             }
 
-            foreach (string ele in this.Attributes.Keys)
+            foreach (string key in this.Attributes.Keys)
             {
                 // Style is left out because its entries were already split between wrap and
                 // container above.
-                if (string.Compare(ele, "style", true) != 0)
-                    cnt.Attributes.Add(ele, this.Attributes[ele]);
+                if (string.Compare(key, "style", true) != 0)
+                    cnt.Attributes.Add(key, this.Attributes[key]);
             }
 
             cnt.RenderControl(writer);
