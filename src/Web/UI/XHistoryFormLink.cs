@@ -407,20 +407,20 @@ namespace XFormDesigner.Framework.Web.UI
             outer.Controls.Add(wrapper);
             wrapper.CssClass = "yz-xform-field-wrap";
 
-            Panel wrap21 = new Panel();
-            wrapper.Controls.Add(wrap21);
-            wrap21.CssClass = "yz-xform-field-content-wrap1";
+            Panel contentwrap1 = new Panel();
+            wrapper.Controls.Add(contentwrap1);
+            contentwrap1.CssClass = "yz-xform-field-content-wrap1";
 
-            Panel wrap22 = new Panel();
-            wrap21.Controls.Add(wrap22);
-            wrap22.CssClass = "yz-xform-field-content-wrap2";
+            Panel contentwrap2 = new Panel();
+            contentwrap1.Controls.Add(contentwrap2);
+            contentwrap2.CssClass = "yz-xform-field-content-wrap2";
 
             Literal litAssist = new Literal();
-            wrap22.Controls.Add(litAssist);
+            contentwrap2.Controls.Add(litAssist);
             litAssist.Text = "<i class=\"yz-xform-field-ele-assist\"></i>";
 
             System.Web.UI.WebControls.Image img = new System.Web.UI.WebControls.Image();
-            wrap22.Controls.Add(img);
+            contentwrap2.Controls.Add(img);
             img.CssClass = "yz-xform-field-ele yz-xform-field-ele-trans yz-xform-field-image yz-xform-field-imageattachment-image";
             // A 1x1 inline GIF placeholder, so the img element has a source before the browser
             // script fills in the real image.
@@ -717,7 +717,7 @@ namespace XFormDesigner.Framework.Web.UI
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
-            #region AddAttribute AddAttribute
+            #region AddAttribute
             
             if (!string.IsNullOrEmpty(DisableExpress))
                 writer.AddAttribute("DisableExpress", DisableExpress);
@@ -774,7 +774,7 @@ namespace XFormDesigner.Framework.Web.UI
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
-            #region AddAttribute AddAttribute
+            #region AddAttribute
             
             if (!string.IsNullOrEmpty(DisableExpress))
                 writer.AddAttribute("DisableExpress", DisableExpress);
