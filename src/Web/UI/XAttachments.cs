@@ -522,8 +522,7 @@ namespace XFormDesigner.Framework.Web.UI
         /// </summary>
         bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
-            string value = postCollection[postDataKey];
-            Text = value;
+            Text = postCollection[postDataKey];
             return true;
         }
 
