@@ -170,7 +170,7 @@ namespace XFormDesigner.Framework.Web.UI
         /// </summary>
         FlowDataTable ITableDefineService.GetDataSourceSchame(IXFormDesignerWebServerIdentity iWebServerIdentity)
         {
-            FlowDataTable _FlowDataTable = new FlowDataTable("CustomTable");
+            FlowDataTable table = new FlowDataTable("CustomTable");
 
             for (int index = 0; index < ColumnCount; index++)
             {
@@ -180,14 +180,14 @@ namespace XFormDesigner.Framework.Web.UI
 
                 // Prefix letter appears from index 26 on: 27 / 26 - 1 = 0 gives 'A', so index 27
                 // is "AB"; index 26 is "AA".
-                int index2 = index / 26 - 1;
-                if (index2 >= 0)
-                    name = ((char)('A' + index2)).ToString() + name;
+                int prefixIndex = index / 26 - 1;
+                if (prefixIndex >= 0)
+                    name = ((char)('A' + prefixIndex)).ToString() + name;
 
-                _FlowDataTable.Columns.Add(new FlowDataColumn(name));
+                table.Columns.Add(new FlowDataColumn(name));
             }
 
-            return _FlowDataTable;
+            return table;
         }
 
         FlowDataTable ITableDefineService.GetDataSourceParams(IXFormDesignerWebServerIdentity iWebServerIdentity)
