@@ -81,25 +81,25 @@ namespace XFormDesigner.Framework.Web.UI
         /// </summary>
         FlowDataTable ITableDefineService.GetDataSourceSchame(IXFormDesignerWebServerIdentity iWebServerIdentity)
         {
-            FlowDataTable _FlowDataTable = new FlowDataTable("SelectOU");
-            _FlowDataTable.Columns.Add(new FlowDataColumn("OUName"));
-            _FlowDataTable.Columns.Add(new FlowDataColumn("OUFullName"));
-            _FlowDataTable.Columns.Add(new FlowDataColumn("OUCode"));
-            _FlowDataTable.Columns.Add(new FlowDataColumn("OULevel"));
+            FlowDataTable table = new FlowDataTable("SelectOU");
+            table.Columns.Add(new FlowDataColumn("OUName"));
+            table.Columns.Add(new FlowDataColumn("OUFullName"));
+            table.Columns.Add(new FlowDataColumn("OUCode"));
+            table.Columns.Add(new FlowDataColumn("OULevel"));
 
-            BPMObjectNameCollection objExtAttrNames = null;
+            BPMObjectNameCollection extAttrNames = null;
 
             // With no server identity the schema stays at the four fixed columns.
             if (iWebServerIdentity != null)
-                objExtAttrNames = DesigntimeCommunication.GetOUExtAttrNames(iWebServerIdentity, "BPMOU");
+                extAttrNames = DesigntimeCommunication.GetOUExtAttrNames(iWebServerIdentity, "BPMOU");
 
-            if (objExtAttrNames != null)
+            if (extAttrNames != null)
             {
-                foreach (string name in objExtAttrNames)
-                    _FlowDataTable.Columns.Add(new FlowDataColumn(name));
+                foreach (string name in extAttrNames)
+                    table.Columns.Add(new FlowDataColumn(name));
             }
 
-            return _FlowDataTable;
+            return table;
         }
 
         /// <summary>
