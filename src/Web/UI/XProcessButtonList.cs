@@ -34,13 +34,13 @@ namespace XFormDesigner.Framework.Web.UI
         {
             if (this.DesignMode)
             {
-                var placehoder = new LiteralControl();
+                var placeholder = new LiteralControl();
                 // The format string has no placeholders, so the width and height arguments do not
                 // change the output.
-                placehoder.Text = string.Format("<div style='box-sizing:border-box;display:inline-block;border:solid 1px #ddd;background-color:#f5f5f5;color:#aaa;font-size:12px;padding:3px 10px;'>XProcessButtonList</div>",
+                placeholder.Text = string.Format("<div style='box-sizing:border-box;display:inline-block;border:solid 1px #ddd;background-color:#f5f5f5;color:#aaa;font-size:12px;padding:3px 10px;'>XProcessButtonList</div>",
                     this.Width.Value - 1,
                     this.Height.Value);
-                placehoder.RenderControl(writer);
+                placeholder.RenderControl(writer);
             }
         }
     }
