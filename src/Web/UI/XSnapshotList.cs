@@ -177,17 +177,17 @@ namespace XFormDesigner.Framework.Web.UI
 
                     // Each entry takes the form {"ver":…,"date":"…","taskid":…}, and the date
                     // carries no time. With no snapshots, the value is "[]".
-                    JArray jsnaphosts = new JArray();
+                    JArray jsnapshots = new JArray();
                     foreach (SnapshotItem item in snapshots)
                     {
                         JObject jsnapshot = new JObject();
-                        jsnaphosts.Add(jsnapshot);
+                        jsnapshots.Add(jsnapshot);
                         jsnapshot["ver"] = item.Version;
                         jsnapshot["date"] = Helper.DateTimeToStringYMD(item.CreateDate);
                         jsnapshot["taskid"] = item.TaskID;
                     }
 
-                    panel.Attributes["snapshots"] = jsnaphosts.ToString(Newtonsoft.Json.Formatting.None);
+                    panel.Attributes["snapshots"] = jsnapshots.ToString(Newtonsoft.Json.Formatting.None);
                 }
             }
             else
