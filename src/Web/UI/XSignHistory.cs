@@ -109,14 +109,14 @@ namespace XFormDesigner.Framework.Web.UI
                 if (!step.IsHumanProcessed) continue;
 
                 // A repeat is a step at the same node for the same recipient, whoever handled it.
-                int ret = IndexOfRecipientAccount(group, step.NodeName, step.RecipientAccount);
-                if (ret != -1)
+                int existingIndex = IndexOfRecipientAccount(group, step.NodeName, step.RecipientAccount);
+                if (existingIndex != -1)
                 {
                     // Inserting and then removing the next index swaps the later step into the
                     // earlier step's slot, so the first position is kept. For example, steps A1,
                     // B, A2 give [A2, B].
-                    group.Insert(ret, step);
-                    group.RemoveAt(ret + 1);
+                    group.Insert(existingIndex, step);
+                    group.RemoveAt(existingIndex + 1);
                 }
                 else
                 {
@@ -284,8 +284,7 @@ namespace XFormDesigner.Framework.Web.UI
         {
             BPM.Resources.UIStrings uistrings = new BPM.Resources.UIStrings();
             string key = "TaskState." + state.ToString();
-            string s = uistrings[key];
-            return s;
+            return uistrings[key];
         }
 
 	}
