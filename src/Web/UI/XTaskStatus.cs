@@ -225,13 +225,13 @@ namespace XFormDesigner.Framework.Web.UI
                 // giving empty output.
                 string processname = this.Page.Request.QueryString["pn"];
                 string taskid = this.Page.Request.QueryString["tid"];
-                string processid = this.Page.Request.QueryString["pid"];
+                string stepid = this.Page.Request.QueryString["pid"];
 
-                if (!string.IsNullOrEmpty(processid))
+                if (!string.IsNullOrEmpty(stepid))
                 {
                     // The current step is taken from "pid"; int.Parse throws on a non-numeric
                     // value, as it does for "tid".
-                    currentStepID = int.Parse(processid);
+                    currentStepID = int.Parse(stepid);
                 }
 
                 if (!string.IsNullOrEmpty(taskid))
