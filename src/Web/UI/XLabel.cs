@@ -237,8 +237,8 @@ namespace XFormDesigner.Framework.Web.UI
         {
             get
             {
-                object visible = ViewState["PrintOut"];
-                return visible is not bool ? true : (bool)visible;
+                object printOut = ViewState["PrintOut"];
+                return printOut is not bool ? true : (bool)printOut;
             }
             set
             {
@@ -309,7 +309,7 @@ namespace XFormDesigner.Framework.Web.UI
                 // The raw element is only hidden by CSS at run time, so it still renders; in
                 // design mode it is dropped entirely so the designer shows one label.
                 element.Style.Add(HtmlTextWriterStyle.Display, "none");
-                if (this.DesignMode == true)
+                if (this.DesignMode)
                     element.Visible = false;
 
                 // The display label's ID is the control's UniqueID plus the separator and "dsp",
@@ -396,25 +396,25 @@ namespace XFormDesigner.Framework.Web.UI
 
             // Border, padding and margin styles go on the inner wrap, where the back and border
             // colours also live; every other style stays on the outer container.
-            foreach (string ele in this.Style.Keys)
+            foreach (string key in this.Style.Keys)
             {
-                StyleType type = Helper.GetStyleType(ele);
+                StyleType type = Helper.GetStyleType(key);
 
                 if (type == StyleType.Border ||
                     type == StyleType.Padding ||
                     type == StyleType.Margin)
-                    wrap.Style.Add(ele, this.Style[ele]);
+                    wrap.Style.Add(key, this.Style[key]);
                 else
-                    cnt.Style.Add(ele, this.Style[ele]);
+                    cnt.Style.Add(key, this.Style[key]);
             }
 
-            foreach (string ele in this.Attributes.Keys)
+            foreach (string key in this.Attributes.Keys)
             {
                 // The style attribute is skipped because its entries were already distributed by
                 // the loop above; copying it again would bring border and padding back onto the
                 // container.
-                if (string.Compare(ele, "style", true) != 0)
-                    cnt.Attributes.Add(ele, this.Attributes[ele]);
+                if (string.Compare(key, "style", true) != 0)
+                    cnt.Attributes.Add(key, this.Attributes[key]);
             }
 
             cnt.RenderControl(writer);
