@@ -260,9 +260,9 @@ namespace XFormDesigner.Framework.Web.UI
             HyperLinkContentWrap1.Controls.Add(HyperLinkContentWrap2);
             HyperLinkContentWrap2.CssClass = "yz-xform-field-content-wrap2";
 
-            Literal Literal = new Literal();
-            HyperLinkContentWrap2.Controls.Add(Literal);
-            Literal.Text = @"<i class=""yz-xform-field-ele-assist""></i>";
+            Literal eleAssist = new Literal();
+            HyperLinkContentWrap2.Controls.Add(eleAssist);
+            eleAssist.Text = @"<i class=""yz-xform-field-ele-assist""></i>";
 
             HyperLink HyperLinkEle = new HyperLink();
             HyperLinkContentWrap2.Controls.Add(HyperLinkEle);
@@ -344,8 +344,8 @@ namespace XFormDesigner.Framework.Web.UI
             // the inner wrap, and everything else (size, position) goes to the outer container.
             foreach (string key in Style.Keys)
             {
-                StyleType st = Helper.GetStyleType(key);
-                if (st == StyleType.IndivisualElement || st == StyleType.Padding || st == StyleType.Margin)
+                StyleType styleType = Helper.GetStyleType(key);
+                if (styleType == StyleType.IndivisualElement || styleType == StyleType.Padding || styleType == StyleType.Margin)
                     HyperLinkWrap.Style.Add(key, Style[key]);
                 else
                     HyperLinkCnt.Style.Add(key, Style[key]);
