@@ -69,8 +69,8 @@ namespace XFormDesigner.Framework.Web.UI
             {
                 // Parsing and re-serialising normalises the map on every assignment, so ViewState
                 // holds only the canonical form the client reads.
-                XKeyValueCollection parameters = new XKeyValueCollection(value, XKeyValueCollection.EleSplit, XKeyValueCollection.MapEquSplit);
-                ViewState["DataMap"] = parameters.ToString(XKeyValueCollection.EleSplit, XKeyValueCollection.MapEquSplit, true);
+                XKeyValueCollection map = new XKeyValueCollection(value, XKeyValueCollection.EleSplit, XKeyValueCollection.MapEquSplit);
+                ViewState["DataMap"] = map.ToString(XKeyValueCollection.EleSplit, XKeyValueCollection.MapEquSplit, true);
             }
         }
 
