@@ -82,8 +82,8 @@ namespace XFormDesigner.Framework.Web.UI
             {
                 // Uses CssEquSplit rather than DataMap's MapEquSplit and passes false as the last
                 // ToString argument, so the two properties serialise differently.
-                XKeyValueCollection parameters = new XKeyValueCollection(value, XKeyValueCollection.EleSplit, XKeyValueCollection.CssEquSplit);
-                ViewState["DisplayColumns"] = parameters.ToString(XKeyValueCollection.EleSplit, XKeyValueCollection.CssEquSplit, false);
+                XKeyValueCollection columns = new XKeyValueCollection(value, XKeyValueCollection.EleSplit, XKeyValueCollection.CssEquSplit);
+                ViewState["DisplayColumns"] = columns.ToString(XKeyValueCollection.EleSplit, XKeyValueCollection.CssEquSplit, false);
             }
         }
 
