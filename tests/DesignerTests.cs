@@ -179,7 +179,7 @@ namespace XFormDesigner.Framework.Tests
 
                 TextBox express = Find<TextBox>(dlg, "_edtExpress");
                 express.Select(express.TextLength, 0);
-                foreach (string button in new[] { "_btnOp1", "_btnSum", "_btnAddFormField" })
+                foreach (string button in new[] { "_btnPlus", "_btnSum", "_btnAddFormField" })
                     Find<Button>(dlg, button).PerformClick();
                 return DesignerHost.OK(dlg);
             };
