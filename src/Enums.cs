@@ -3,17 +3,11 @@ namespace XFormDesigner.Framework
     /// <summary>
     /// The part of a control a style key belongs to. The controls send the standard keys (borders,
     /// colours, fonts and the like) with Padding and Margin to the inner wrap and the rest to the
-    /// outer container; each file names the standard category its own way, so all six names are
-    /// one value.
+    /// outer container.
     /// </summary>
     public enum StyleType
     {
         Standard,
-        Unknown = Standard,
-        None = Standard,
-        Border = Standard,
-        General = Standard,
-        IndivisualElement = Standard,
         Padding,
         Margin,
         // Size and position keys, which stay on the outer container.

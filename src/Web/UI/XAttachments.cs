@@ -411,12 +411,12 @@ namespace XFormDesigner.Framework.Web.UI
             AttachmentsCnt.ToolTip = this.ToolTip;
             AttachmentsCnt.Visible = this.Visible;
 
-            // Same split as in XHyperLink. Element, padding and margin styles go to the inner
+            // Same split as in XHyperLink. Standard, padding and margin styles go to the inner
             // wrap, and the rest go to the outer container.
             foreach (string key in Style.Keys)
             {
                 StyleType st = Helper.GetStyleType(key);
-                if (st == StyleType.IndivisualElement || st == StyleType.Padding || st == StyleType.Margin)
+                if (st == StyleType.Standard || st == StyleType.Padding || st == StyleType.Margin)
                     AttachmentsWrap.Style.Add(key, Style[key]);
                 else
                     AttachmentsCnt.Style.Add(key, Style[key]);

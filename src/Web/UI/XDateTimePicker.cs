@@ -479,13 +479,13 @@ namespace XFormDesigner.Framework.Web.UI
             datePicker.Font.CopyFrom(Font);
             datePicker.ForeColor = ForeColor;
 
-            // Style entries are split between two elements. Unknown, padding and margin entries go
+            // Style entries are split between two elements. Standard, padding and margin entries go
             // to the inner wrap, which also gets the border and back color, and every other entry
             // goes to the root.
             foreach (string stylekey in Style.Keys)
             {
                 StyleType type = Helper.GetStyleType(stylekey);
-                if (type == StyleType.Unknown || type == StyleType.Padding || type == StyleType.Margin)
+                if (type == StyleType.Standard || type == StyleType.Padding || type == StyleType.Margin)
                     fieldDivWrap.Style.Add(stylekey, Style[stylekey]);
                 else
                     fieldCnt.Style.Add(stylekey, Style[stylekey]);

@@ -459,12 +459,12 @@ namespace XFormDesigner.Framework.Web.UI
             if (promptItem != null && !itemSelected)
                 innerList.SelectedIndex = 0;
 
-            // Same split as the date picker. Unknown, padding and margin go to the inner wrap, and
+            // Same split as the date picker. Standard, padding and margin go to the inner wrap, and
             // the rest go to the root.
             foreach (string stylekey in Style.Keys)
             {
                 StyleType type = Helper.GetStyleType(stylekey);
-                if (type == StyleType.Unknown || type == StyleType.Padding || type == StyleType.Margin)
+                if (type == StyleType.Standard || type == StyleType.Padding || type == StyleType.Margin)
                     fieldDivWrap.Style.Add(stylekey, Style[stylekey]);
                 else
                     fieldCnt.Style.Add(stylekey, Style[stylekey]);

@@ -483,13 +483,13 @@ namespace XFormDesigner.Framework.Web.UI
             img.Font.CopyFrom(Font);
             img.ForeColor = ForeColor;            
 
-            // Style keys classed as General, Padding or Margin go to the inner wrapper, where the
+            // Style keys classed as Standard, Padding or Margin go to the inner wrapper, where the
             // border is drawn; all other keys, such as size and position, go to the outer
             // container.
             foreach (string strKey in Style.Keys)
             {
                 StyleType styleType = Helper.GetStyleType(strKey);
-                if (styleType == StyleType.General || styleType == StyleType.Padding || styleType == StyleType.Margin)
+                if (styleType == StyleType.Standard || styleType == StyleType.Padding || styleType == StyleType.Margin)
                     wrapper.Style.Add(strKey, Style[strKey]);
                 else
                     outer.Style.Add(strKey, Style[strKey]);

@@ -340,12 +340,12 @@ namespace XFormDesigner.Framework.Web.UI
             // In the designer an empty text shows "[ID]", for example "[HyperLink1]", so the field
             // stays visible. At run time empty stays empty.
             HyperLinkEle.Text = this.DesignMode && String.IsNullOrEmpty(Text) ? string.Format("[{0}]", this.ID) : Text;
-            // Style keys are split between two panels. Element, padding and margin styles go to
+            // Style keys are split between two panels. Standard, padding and margin styles go to
             // the inner wrap, and everything else (size, position) goes to the outer container.
             foreach (string key in Style.Keys)
             {
                 StyleType styleType = Helper.GetStyleType(key);
-                if (styleType == StyleType.IndivisualElement || styleType == StyleType.Padding || styleType == StyleType.Margin)
+                if (styleType == StyleType.Standard || styleType == StyleType.Padding || styleType == StyleType.Margin)
                     HyperLinkWrap.Style.Add(key, Style[key]);
                 else
                     HyperLinkCnt.Style.Add(key, Style[key]);

@@ -400,7 +400,7 @@ namespace XFormDesigner.Framework.Web.UI
             {
                 StyleType type = Helper.GetStyleType(key);
 
-                if (type == StyleType.Border ||
+                if (type == StyleType.Standard ||
                     type == StyleType.Padding ||
                     type == StyleType.Margin)
                     wrap.Style.Add(key, this.Style[key]);

@@ -456,7 +456,7 @@ namespace XFormDesigner.Framework.Web.UI
 
                 // Border, padding and margin styles go on the inner wrap, the rest on the outer
                 // container.
-                if (type == StyleType.Border ||
+                if (type == StyleType.Standard ||
                     type == StyleType.Padding ||
                     type == StyleType.Margin)
                     wrap.Style.Add(key, this.Style[key]);

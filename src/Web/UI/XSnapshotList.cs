@@ -256,9 +256,9 @@ namespace XFormDesigner.Framework.Web.UI
             foreach (string key in Style.Keys)
             {
                 StyleType type = Helper.GetStyleType(key);
-                // Unknown, padding and margin styles go on the inner wrap, and every other style
+                // Standard, padding and margin styles go on the inner wrap, and every other style
                 // goes on the outer panel.
-                if (type == StyleType.Unknown || type == StyleType.Padding || type == StyleType.Margin)
+                if (type == StyleType.Standard || type == StyleType.Padding || type == StyleType.Margin)
                 {
                     panel_wrap.Style.Add(key,Style[key]);
                 }

@@ -160,13 +160,13 @@ namespace XFormDesigner.Framework.Web.UI
             cnt.ToolTip = this.ToolTip;
             cnt.Visible = this.Visible;
 
-            // Padding, margin and unclassified styles go to the inner wrap; the rest, such as size
+            // Standard, padding and margin styles go to the inner wrap; the rest, such as size
             // and position, stay on the outer container.
             foreach (string key in this.Style.Keys)
             {
                 StyleType styleType = Helper.GetStyleType(key);
 
-                if (styleType == StyleType.None ||
+                if (styleType == StyleType.Standard ||
                     styleType == StyleType.Padding ||
                     styleType == StyleType.Margin)
                 {
