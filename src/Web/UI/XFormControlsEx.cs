@@ -269,8 +269,8 @@ namespace XFormDesigner.Framework.Web.UI
             // Every item gets the full set of wrapper classes, and any class already on an item is
             // overwritten. This runs on each request, so items added after PreRender would not get
             // the classes.
-            foreach(object obj in Items)
-                ((ListItem)obj).Attributes["class"] = "yz-xform-field-repeater-item-wrap yz-xform-field-checkradio-item-wrap yz-xform-field-radiobutton-item-wrap yz-xform-field-radiobuttonlist-item-wrap";
+            foreach(ListItem item in Items)
+                item.Attributes["class"] = "yz-xform-field-repeater-item-wrap yz-xform-field-checkradio-item-wrap yz-xform-field-radiobutton-item-wrap yz-xform-field-radiobuttonlist-item-wrap";
         }
 
         #endregion
