@@ -307,10 +307,10 @@ namespace XFormDesigner.Framework.UserInterface
             ITableDefineService tableDefineService = service as ITableDefineService;
             if (tableNameService != null)
             {
-                base.DataSourceName = tableNameService.DataSourceName;
-                base.TableName = tableNameService.TableName;
-                base.ProcedureName = tableNameService.ProcedureName;
-                base.ESB = tableNameService.ESB;
+                DataSourceName = tableNameService.DataSourceName;
+                TableName = tableNameService.TableName;
+                ProcedureName = tableNameService.ProcedureName;
+                ESB = tableNameService.ESB;
                 FlowDataTable table = xKeyValueCollection.GetTable();
                 this.Table = table;
             }
@@ -318,7 +318,7 @@ namespace XFormDesigner.Framework.UserInterface
             {
                 if (tableDefineService != null)
                 {
-                    FlowDataTable dataSourceParams = tableDefineService.GetDataSourceParams(base._iWebServerIdentity);
+                    FlowDataTable dataSourceParams = tableDefineService.GetDataSourceParams(_iWebServerIdentity);
                     FlowDataTable valueTable = xKeyValueCollection.GetTable();
                     this.SetContent(dataSourceParams, valueTable);
                 }

@@ -81,9 +81,9 @@ namespace XFormDesigner.Framework.UserInterface
         protected override FlowDataColumn GetColumnFromRow(int index)
         {
             FlowDataColumn flowDataColumn = new FlowDataColumn();
-            string columnName = base[0, index].Value as string;
+            string columnName = this[0, index].Value as string;
             flowDataColumn.ColumnName = columnName;
-            DataGridViewTextBoxCell mapToTextCell = base[2, index] as DataGridViewTextBoxCell;
+            DataGridViewTextBoxCell mapToTextCell = this[2, index] as DataGridViewTextBoxCell;
             flowDataColumn.MapTo = mapToTextCell.Value as string;
             return flowDataColumn;
         }
